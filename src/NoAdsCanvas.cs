@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class NoAdsCanvas : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Holds only a flag for extending a kinematic rigidbody; nothing shown here reads it.
+/// </summary>
+public class UltimateRopeLink : MonoBehaviour
+{
+
+    /*-- Variables --*/
+
+    public bool ExtensibleKinematic; // To extend a kinematic rigidbody.
+
+}
