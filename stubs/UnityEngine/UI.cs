@@ -1,0 +1,37 @@
+// Stand-in for Unity's UI components: Text, Image, Button, Slider.
+namespace UnityEngine.UI
+{
+	public class Graphic : Behaviour
+	{
+		public Color color { get; set; } = Color.white;
+	}
+
+	public class Text : Graphic
+	{
+		public string text { get; set; } = "";
+	}
+
+	public class Image : Graphic
+	{
+		float fill = 1;
+		public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+		public Sprite sprite { get; set; }
+	}
+
+	public class Button : Behaviour
+	{
+		public bool interactable { get; set; } = true;
+	}
+
+	public class Slider : Behaviour
+	{
+		public float value { get; set; }
+		public float minValue { get; set; }
+		public float maxValue { get; set; } = 1;
+	}
+}
+
+namespace UnityEngine
+{
+	public class Sprite : Object { }
+}
