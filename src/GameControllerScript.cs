@@ -636,8 +636,7 @@ public class GameControllerScript : MonoBehaviour {
 
         Singleton<Game_Analytics_Script>.Instance.IntAdsCalled("LevelClear");
 
-        // A zero-delay Invoke runs starsCalculate on a later frame; no method by that name appears
-        // in this class.
+        // A zero-delay Invoke runs starsCalculate on a later frame.
         Invoke("starsCalculate", 0f);
 
         PlayerPrefs.SetInt("LevelClear", 1);
@@ -680,6 +679,25 @@ public class GameControllerScript : MonoBehaviour {
         }
     }
 
+
+    /// <summary>
+    /// One star per star image, less one for each skipped task, and never fewer than one.
+    /// </summary>
+    void starsCalculate()
+    {
+        starsLevelClearCanvasArray = new Transform[starsLevelClearCanvas.childCount];
+        for (int i = 0; i < starsLevelClearCanvasArray.Length; i++)
+        {
+            starsLevelClearCanvasArray[i] = starsLevelClearCanvas.GetChild(i);
+        }
+
+        stars = Mathf.Max(1, starsLevelClearCanvasArray.Length - taskSkipController.skipTaskCallsCount);
+
+        for (int i = 0; i < starsLevelClearCanvasArray.Length; i++)
+        {
+            starsLevelClearCanvasArray[i].gameObject.SetActive(i < stars);
+        }
+    }
 
     /// <summary>
     /// Game over buttons: 0 goes to scene 0, 1 replays, 2 loads scene 21.
@@ -972,6 +990,12 @@ public class GameControllerScript : MonoBehaviour {
         {
             StartCoroutine(rcc_CarControllerV3.StartEngineDelayed());
             AudioListener.volume = 1f;
+
+            // The objectives listening for the engine switch their minimap items on.
+            if (engineHasStartedPublisher != null)
+            {
+                engineHasStartedPublisher();
+            }
 
             controls[engineButton].SetActive(false);
 

@@ -1,15 +1,27 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from an empty scene: the engine's state is static.
+/// Each test starts as a fresh start of the game: an empty scene (the engine's state is static) and
+/// the scripts' static fields and events at their defaults.
 /// </summary>
 public abstract class SceneTest : IDisposable
 {
-	protected SceneTest() { Host.Reset(); }
+	protected SceneTest()
+	{
+		Host.Reset();
+		foreach (Type type in typeof(GameControllerScript).Assembly.GetTypes())
+		{
+			if (type.ContainsGenericParameters) continue;
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!field.IsLiteral && !field.IsInitOnly)
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+		}
+	}
 
 	public void Dispose() { Host.Reset(); }
 
