@@ -162,7 +162,7 @@ public class forkLiftControllerScript : MonoBehaviour {
 
 		// Below the remove height, the joint is destroyed and gravity restored so the load drops
 		// free.
-		if(forkLifter.transform.localPosition.y < objectToLiftFixedJointRemoveHeight && objectToLift.GetComponent<FixedJoint>() != null){
+		if(forkLifter.transform.localPosition.z < objectToLiftFixedJointRemoveHeight && objectToLift.GetComponent<FixedJoint>() != null){
 
 			objectToLiftFixedJoint = objectToLift.gameObject.GetComponent<FixedJoint>();
 			Destroy (objectToLiftFixedJoint);
@@ -177,7 +177,7 @@ public class forkLiftControllerScript : MonoBehaviour {
 
 			// The load joins only while the forks touch it, it has no joint, and its local Y is
 			// above 3.
-			if (forkLifter.transform.localPosition.y > objectToLiftFixedJointRemoveHeight && objectToLift.GetComponent<FixedJoint>() == null) {
+			if (forkLifter.transform.localPosition.z > objectToLiftFixedJointRemoveHeight && objectToLift.GetComponent<FixedJoint>() == null) {
 
 				if (objectToLift.transform.localPosition.y > 3) {
 					
