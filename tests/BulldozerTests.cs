@@ -1,27 +1,13 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Vehicle scenes. The scripts subscribe to static events in Awake, which outlive the scene, so
-/// each test starts and ends with none subscribed.
+/// Vehicle scenes, built as the scene holds them.
 /// </summary>
-public abstract class VehicleTest : SceneTest, IDisposable
+public abstract class VehicleTest : SceneTest
 {
-	protected VehicleTest() { ClearStaticEvents(); }
-
-	public new void Dispose() { ClearStaticEvents(); base.Dispose(); }
-
-	static void ClearStaticEvents()
-	{
-		foreach (Type t in typeof(GameControllerScript).Assembly.GetTypes())
-			if (!t.ContainsGenericParameters)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly) f.SetValue(null, null);
-	}
-
 	/// <summary>Adds the script with its fields wired before its Awake, as the scene holds them.</summary>
 	protected static T Add<T>(string name, Action<T> wire) where T : Component =>
 		(T)Add(typeof(T), name, script => wire((T)script));

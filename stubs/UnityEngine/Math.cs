@@ -133,7 +133,7 @@ namespace UnityEngine
 			return d > 0.999999f ? 0 : (float)(Math.Acos(d) * 2 * Mathf.Rad2Deg);
 		}
 
-		Quaternion Normalized()
+		internal Quaternion Normalized()
 		{
 			float m = (float)Math.Sqrt(Dot(this, this));
 			return m < 1e-8f ? identity : new Quaternion(x / m, y / m, z / m, w / m);

@@ -12,7 +12,8 @@ namespace UnityEngine
 		Transform parentTransform;
 
 		public Vector3 localPosition { get; set; }
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
+		Quaternion rotationInParent = Quaternion.identity;
+		public Quaternion localRotation { get => rotationInParent; set => rotationInParent = value.Normalized(); }
 		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Transform parent { get => parentTransform; set => SetParent(value, true); }
