@@ -164,6 +164,26 @@ public class StoryLevel
 			parking.nextObjective = i + 1 < taskinfo.Length ? level.targets[i + 1] : null;
 		}
 
+		// Each task's skip button carries its skip: the task's objective off and the next one on, the
+		// vehicle handed over and the skipped one set down at its target, the task's info image hidden.
+		Make("HUD").AddComponent<bl_HudManager>();
+		GameObject skipPanel = Make("Skip blocking panel", canvas, false);
+		for (int i = 0; i < taskinfo.Length; i++)
+		{
+			taskSkipController skip = game.infoPanelObjects.skipTaskButton[i].AddComponent<taskSkipController>();
+			skip.gameManager = game;
+			skip.panel = skipPanel;
+			skip.willObjectiveObjectBeChanged = skip.willVehicleBeChanged = skip.willObjectsBeDeactivated = true;
+			skip.objectiveObjectToBeDeactivated = new[] { level.targets[i] };
+			skip.objectiveObjectToBeActivated = new[] { i + 1 < taskinfo.Length ? level.targets[i + 1] : null };
+			skip.objectsToBeDeactivated = new[] { level.parkings[i].parkingBase.gameObject };
+			skip.willVehiclePositionBeChanged = skip.isToActivateIsKinimatics = true;
+			skip.vehiclesWhosePositionToBeChanged = new[] { level.vehicles[System.Math.Min(i, Vehicles - 1)].transform };
+			skip.vehiclesWhosePositionToBeChangedWith = new[] { level.targets[i].transform };
+			skip.willInfoPanelBeUpdated = true;
+			skip.infoNumber = i;
+		}
+
 		root.SetActive(true);
 		return level;
 	}
