@@ -167,6 +167,7 @@ public class StoryLevel
 		// Each task's skip button carries its skip: the task's objective off and the next one on, the
 		// vehicle handed over and the skipped one set down at its target, the task's info image hidden.
 		Make("HUD").AddComponent<bl_HudManager>();
+		Make("Ads").AddComponent<AdsManager>();
 		GameObject skipPanel = Make("Skip blocking panel", canvas, false);
 		for (int i = 0; i < taskinfo.Length; i++)
 		{

@@ -14,10 +14,9 @@ public class AdsManager : Singleton<AdsManager>
     public taskSkipController theRequiredSkipTask;
 
     public GameControllerScript gameManager;
-    void Awake()
+    void Start()
     {
        // Found once here and reused by every ad callback below.
-       // In Awake, so that a manager made on demand by an ad call has it before the SDK answers.
        gameManager = GameObject.FindObjectOfType<GameControllerScript>() ;
      }
 
