@@ -24,6 +24,9 @@ namespace UnityEngine
 		public static readonly HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
 		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
+		// Set when a level has loaded: the first frame of the new scene tells its scripts.
+		internal static bool levelLoaded;
+
 		internal static MethodInfo FindMethod(Type type, string name, bool noArgs = false)
 		{
 			if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
@@ -46,6 +49,15 @@ namespace UnityEngine
 				Time.time += Time.deltaTime;
 				Time.frameCount++;
 				Application.StepAsyncLoads();
+				if (levelLoaded)
+				{
+					levelLoaded = false;
+					foreach (MonoBehaviour m in Live())
+					{
+						MethodInfo loaded = FindMethod(m.GetType(), "OnLevelWasLoaded");
+						loaded?.Invoke(m, loaded.GetParameters().Length == 0 ? null : new object[] { Application.loadedLevel });
+					}
+				}
 				foreach (MonoBehaviour m in Live().Where(m => !m.started))
 				{
 					m.started = true;
@@ -88,6 +100,7 @@ namespace UnityEngine
 			AudioListener.volume = 1;
 			PlayerPrefs.DeleteAll();
 			Application.ResetScenes();
+			levelLoaded = false;
 			GUI.lastLabel = null;
 		}
 

@@ -116,6 +116,7 @@ namespace UnityEngine
 			loads.Clear();
 			Host.ClearScene();
 			loadedLevel = level;
+			Host.levelLoaded = true;
 		}
 
 		internal static void ResetScenes()
