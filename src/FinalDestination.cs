@@ -242,7 +242,7 @@ public class FinalDestination : MonoBehaviour
 
     public void parkingBarFill()
     {
-        float distanceIs = Vector3.Distance(controller.COM.transform.position, MidPoint.position);
+        distanceIs = Vector3.Distance(controller.COM.transform.position, MidPoint.position);
         // maxDistance 10 at entry, 4 now, minimumDistance 1 and fill_value 1 give (6+1)/10 = 0.7.
         parkingFill.fillAmount = (((maxDistance - distanceIs) + minimumDistance) / maxDistance) * fill_value;
         print(" ------ in parkingBarFill function ----- ");
@@ -254,6 +254,7 @@ public class FinalDestination : MonoBehaviour
         {
             // The tagged collider must have an RCC_CarControllerV3 on itself or a parent.
             controller = other.GetComponentInParent<RCC_CarControllerV3>();
+            colliderCount++;
             // The distance at entry becomes the full scale of the bar.
             maxDistance = Vector3.Distance(controller.COM.transform.position, MidPoint.position);
             startTimer = true;
