@@ -4,7 +4,7 @@ using CinemaDirector;
 
 /// <summary>
 /// Parking objective. A desiredTag collider entering the trigger starts filling the bar. The
-/// objective completes once the car has held still inside long enough.
+/// objective completes once the car has held still within 3 of the midpoint long enough.
 /// </summary>
 public class FinalDestination : MonoBehaviour
 {

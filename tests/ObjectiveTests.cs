@@ -7,7 +7,7 @@ using Xunit;
 
 public class ObjectiveTests : SceneTest
 {
-	const GameControllerScript.GameState Play_ = GameControllerScript.GameState.isGamePlay;
+	const GameControllerScript.GameState GamePlay = GameControllerScript.GameState.isGamePlay;
 	StoryLevel level;
 	GameObject on, off;
 	Cutscene cutscene;
@@ -29,6 +29,14 @@ public class ObjectiveTests : SceneTest
 
 	Collider Body(int vehicle) => level.vehicles[vehicle].GetComponent<Collider>();
 
+	// The player's collider on vehicle 0: a child whose tag stays when the vehicle is handed over.
+	static Collider PlayerCollider(StoryLevel l)
+	{
+		GameObject body = StoryLevel.Make("Player collider", l.vehicles[0].transform);
+		body.tag = "playerCollider";
+		return body.AddComponent<BoxCollider>();
+	}
+
 	// The physics engine's stay callback, once a frame, for that long or until the trigger goes.
 	static void Stay(GameObject trigger, Collider body, float seconds)
 	{
@@ -45,9 +53,12 @@ public class ObjectiveTests : SceneTest
 	[Fact]
 	public void ParkingCompletesOnceAfterTheWait()
 	{
+		Collider body = null;
 		Play(l =>
 		{
+			body = PlayerCollider(l);
 			parkingDestination p = l.parkings[0];
+			p.desiredTag = "playerCollider";
 			p.isExtraObjectsToActivate = p.isExtraObjectsToDeactivate = p.isCutsceneRequired = p.isAdsToBeUsed = true;
 			p.extraObjectsToActivate = new[] { on };
 			p.extraObjectsToDeactivate = new[] { off };
@@ -57,16 +68,16 @@ public class ObjectiveTests : SceneTest
 		parkingDestination parking = level.parkings[0];
 		GameObject trigger = parking.gameObject;
 		bl_Hud hud = trigger.GetComponent<bl_Hud>();
-		trigger.SendMessage("OnTriggerEnter", Body(0));
+		trigger.SendMessage("OnTriggerEnter", body);
 		Assert.True(parking.parkingBase.gameObject.activeSelf);
 		float start = Time.time;
-		while (level.vehicles[0].CompareTag("Player") && Time.time - start < 5) { Host.Frame(); trigger.SendMessage("OnTriggerStay", Body(0)); }
+		while (level.vehicles[0].CompareTag("Player") && Time.time - start < 5) { Host.Frame(); trigger.SendMessage("OnTriggerStay", body); }
 		Assert.InRange(Time.time - start, 2f, 2.05f);
-		trigger.SendMessage("OnTriggerStay", Body(0));   // once more before the destroy takes effect
+		trigger.SendMessage("OnTriggerStay", body);   // once more before the destroy takes effect
 		Host.Frame();
 
 		AssertHandedOver(true);
-		Assert.Equal(Play_, level.game.currentState);
+		Assert.Equal(GamePlay, level.game.currentState);
 		Assert.True(on.activeSelf);
 		Assert.False(off.activeSelf);
 		Assert.False(level.game.infoPanelObjects.gameIncompleteImages[0].activeSelf);
@@ -235,7 +246,7 @@ public class ObjectiveTests : SceneTest
 		Assert.True(cutscene.IsPlaying);
 		Assert.Equal(bus.truckFinalPosition.position, car.position);
 		Assert.Equal(170, car.eulerAngles.y, 2);
-		Assert.Equal(Play_, level.game.currentState);
+		Assert.Equal(GamePlay, level.game.currentState);
 		Host.Run(1);
 		Assert.Equal(GameControllerScript.GameState.isLevelClear, level.game.currentState);
 		Assert.False(bus.parkingSign.activeSelf);
@@ -286,9 +297,7 @@ public class ObjectiveTests : SceneTest
 		go.AddComponent<bl_MiniMapItem>().enabled = false;
 		marker = go.AddComponent<changePlayerObjectiveCompleted>();
 		marker.nextObjective = l.targets[1];
-		GameObject body = StoryLevel.Make("Player collider", l.vehicles[0].transform);
-		body.tag = "playerCollider";
-		playerCollider = body.AddComponent<BoxCollider>();
+		playerCollider = PlayerCollider(l);
 	});
 
 	[Fact]
@@ -332,7 +341,8 @@ public class ObjectiveTests : SceneTest
 	public void TaggedEntrySwitchesObjectsTurnsTheCameraToOrbitAndRemovesTheZone()
 	{
 		var (car, zone) = Zone<colliderCollisionOperation>();
-		GameObject on = Make("On"), both = Make("Both");
+		on = Make("On");
+		GameObject both = Make("Both");
 		on.SetActive(false);
 		RCC_Camera camera = Make("RCC Camera").AddComponent<RCC_Camera>();
 		camera.orbitCamera = Make("Orbit camera", camera.transform);
@@ -361,7 +371,8 @@ public class ObjectiveTests : SceneTest
 	public void StayingLongEnoughSwitchesObjectsOnceAndRemovesTheZoneLater()
 	{
 		var (car, zone) = Zone<collisionStay>();
-		GameObject on = Make("On"), off = Make("Off");
+		on = Make("On");
+		off = Make("Off");
 		on.SetActive(false);
 		zone.tagToBeDetected = "Player";
 		zone.stayTimeInCollider = 1;
