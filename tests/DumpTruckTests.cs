@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class DumpTruckTests : SceneTest, System.IDisposable
+public class DumpTruckTests : SceneTest
 {
 	readonly GameControllerScript gc;
 	readonly vehiclesFuntionalityControllerScript vf;
@@ -32,14 +32,6 @@ public class DumpTruckTests : SceneTest, System.IDisposable
 		foreach (GameObject g in new[] { onGround[0], onGround[1], buttons[0], buttons[1], dump.dumperTruckParticleSystem }) g.SetActive(false);
 		dumpTruckControllerScript.dumperTruckButtonEventPublisher += Pressed;
 		Host.Frame();
-	}
-
-	public new void Dispose()
-	{
-		dumpTruckControllerScript.dumperTruckButtonEventPublisher -= Pressed;
-		truck.delegateUnsubscriber();
-		Level.Release(gc, vf);
-		base.Dispose();
 	}
 
 	float BedFrom(float x) => Quaternion.Angle(bed.transform.localRotation, Quaternion.Euler(x, 0, 0));

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -110,9 +109,10 @@ public class ForkliftTests : VehicleTest
 		assigner.SendMessage("OnCollisionEnter", new Collision(first));
 		Assert.Null(lift.objectToLift);
 
-		// The engine start, as GameControllerScript.toggleEngine announces it.
-		((Delegate)typeof(GameControllerScript).GetField("engineHasStartedPublisher", BindingFlags.Static | BindingFlags.NonPublic)
-			.GetValue(null)).DynamicInvoke();
+		StoryLevel level = StoryLevel.Build();
+		Host.Run(0.1f);
+		level.game.selectControls(0);
+		level.game.toggleEngine();
 		Assert.True(first.GetComponent<bl_MiniMapItem>().enabled);
 		Assert.False(second.GetComponent<bl_MiniMapItem>().enabled);
 		Assert.False(assignerSpot.GetComponent<bl_MiniMapItem>().enabled);

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MixerTests : SceneTest, System.IDisposable
+public class MixerTests : SceneTest
 {
 	readonly GameControllerScript gc;
 	readonly mixerControllerScript mixer;
@@ -32,13 +32,6 @@ public class MixerTests : SceneTest, System.IDisposable
 		mixer.previousObjective = previous = Make("previous");
 		previous.AddComponent<bl_MiniMapItem>();
 		Host.Frame();
-	}
-
-	public new void Dispose()
-	{
-		mixer.delegateUnsubscriber();
-		Level.Release(gc, null);
-		base.Dispose();
 	}
 
 	bool Completed => gc.playerRef == gc.controllers[0];

@@ -76,16 +76,9 @@ internal static class Level
 		vf.toDeactivateObjective = new[] { current };
 		return vf;
 	}
-
-	/// <summary>Drops what the level's objects left on the static events, as leaving the scene does.</summary>
-	public static void Release(GameControllerScript gc, vehiclesFuntionalityControllerScript vf)
-	{
-		if (gc != null) RCC_Camera.changeCameraEventPublisher -= gc.changeCameraText;
-		vf?.deactivateDelagates();
-	}
 }
 
-public class TaskEventTests : SceneTest, System.IDisposable
+public class TaskEventTests : SceneTest
 {
 	readonly GameControllerScript gc;
 	readonly vehiclesFuntionalityControllerScript vf;
@@ -97,8 +90,6 @@ public class TaskEventTests : SceneTest, System.IDisposable
 		gc = Level.Build(0);
 		vf = Level.Functionality(out next, out current);
 	}
-
-	public new void Dispose() { Level.Release(gc, vf); base.Dispose(); }
 
 	GameEvent Listened()
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class TutorialTests : SceneTest, IDisposable
+public class TutorialTests : SceneTest
 {
 	tutorialController tutorial;
 	GameObject list, rccPanel, normalCam, mixerView, mixerCam, orbitRig, swipe, zoom;
@@ -12,11 +12,6 @@ public class TutorialTests : SceneTest, IDisposable
 	bl_CameraOrbit orbit;
 	RCC_MobileButtons mobile;
 	bullDozerController dozer;
-
-	// The scripts' events are static and outlive a scene. The tutorial's main menu button raises the
-	// unsubscribe event, so it clears vehicles left subscribed by earlier tests, and each test leaves by it.
-	public TutorialTests() { Make("Old tutorial").AddComponent<tutorialController>().mainMenu(); Host.Reset(); }
-	public new void Dispose() { tutorial?.mainMenu(); base.Dispose(); }
 
 	static GameObject Hidden(string name, Transform parent = null) { GameObject g = Make(name, parent); g.SetActive(false); return g; }
 

@@ -98,7 +98,7 @@ public class WheelBarrowTests : SceneTest
 	}
 }
 
-public class WheelBarrowDumpTests : SceneTest, System.IDisposable
+public class WheelBarrowDumpTests : SceneTest
 {
 	readonly GameControllerScript gc;
 	readonly vehiclesFuntionalityControllerScript vf;
@@ -121,8 +121,6 @@ public class WheelBarrowDumpTests : SceneTest, System.IDisposable
 		(w.wheelBarrowParticleSystem = Make("dust")).SetActive(false);
 		Host.Frame();
 	}
-
-	public new void Dispose() { Level.Release(gc, vf); base.Dispose(); }
 
 	Rigidbody Barrow => w.wheelBarrowPlayer.GetComponent<Rigidbody>();
 
