@@ -6,7 +6,8 @@ using UnityStandardAssets.Utility;
 
 /// <summary>
 /// Builds one story level as its scene would hold it: the game controller with its UI, two
-/// vehicles (controller indexes 0 and 1) and a parking objective for each task. It only creates
+/// vehicles (controller indexes 0 and 1, or one for each index up to the highest in
+/// controllersNumbers) and a parking objective for each task. It only creates
 /// objects and sets fields; the scripts do the rest once frames run.
 /// </summary>
 public class StoryLevel
@@ -36,10 +37,13 @@ public class StoryLevel
 	static GameObject[] Many(string name, int count, Transform parent, bool active = false) =>
 		Enumerable.Range(0, count).Select(i => Make(name + " " + i, parent, active)).ToArray();
 
-	/// <summary>The controller's object is built inactive and woken last, as a loaded scene is.</summary>
-	public static StoryLevel Build(string[] taskinfo = null)
+	/// <summary>The controller's object is built inactive and woken last, as a loaded scene is. A
+	/// free-roam scene holds every vehicle active, parked and kinematic until picked.</summary>
+	public static StoryLevel Build(string[] taskinfo = null, int[] controllersNumbers = null, bool freeRoam = false)
 	{
 		taskinfo ??= new[] { "Park the bulldozer", "Park the excavator" };
+		controllersNumbers ??= Enumerable.Range(0, Vehicles).ToArray();
+		int vehicles = Mathf.Max(Vehicles, controllersNumbers.Max() + 1);
 		StoryLevel level = new StoryLevel();
 		GameObject root = Make("GameController", null, false);
 		root.tag = "GameController";
@@ -82,9 +86,10 @@ public class StoryLevel
 		game.controllerImagesPauseMenu = Many("Controller image", 9, images);
 
 		Transform panels = Make("Controller panels", canvas).transform;
-		game.controllerPanels = Many("Controller panel", Vehicles, panels);
-		game.summaryPanels = Many("Summary panel", Vehicles, canvas);
-		game.controllersNumbers = Enumerable.Range(0, Vehicles).ToArray();
+		game.controllerPanels = Many("Controller panel", vehicles, panels);
+		game.summaryPanels = Many("Summary panel", vehicles, canvas);
+		game.controllersNumbers = controllersNumbers;
+		game.isFreeRoam = freeRoam;
 		game.taskinfo = taskinfo;
 
 		game.infoPanel = Make("Info panel", canvas, false);
@@ -118,17 +123,17 @@ public class StoryLevel
 		game.starsLevelClearCanvas = Make("Stars", game.levelClearDialogue.transform).transform;
 		Many("Star", 3, game.starsLevelClearCanvas);
 
-		level.vehicles = new GameObject[Vehicles];
-		level.cars = new RCC_CarControllerV3[Vehicles];
-		level.lights = new LightController[Vehicles];
+		level.vehicles = new GameObject[vehicles];
+		level.cars = new RCC_CarControllerV3[vehicles];
+		level.lights = new LightController[vehicles];
 		game.controllers = level.vehicles;
-		game.controllersScripts = new GameObject[Vehicles];
-		for (int i = 0; i < Vehicles; i++)
+		game.controllersScripts = new GameObject[vehicles];
+		for (int i = 0; i < vehicles; i++)
 		{
-			GameObject vehicle = level.vehicles[i] = Make("Vehicle " + i, null, i == 0);
+			GameObject vehicle = level.vehicles[i] = Make("Vehicle " + i, null, i == 0 || freeRoam);
 			vehicle.transform.position = new Vector3(i * 10, 0, 0);
 			vehicle.AddComponent<BoxCollider>();
-			vehicle.AddComponent<Rigidbody>().isKinematic = i != 0;
+			vehicle.AddComponent<Rigidbody>().isKinematic = i != 0 || freeRoam;
 			level.cars[i] = vehicle.AddComponent<RCC_CarControllerV3>();
 			level.cars[i].enabled = false;
 			level.cars[i].COM = Make("COM", vehicle.transform).transform;
@@ -143,6 +148,8 @@ public class StoryLevel
 			lights.radioChatter = Add<AudioSource>("Radio chatter", vehicle.transform);
 			lights.parkSound = Add<AudioSource>("Park sound", vehicle.transform);
 			game.controllersScripts[i] = Make("Vehicle scripts " + i, null, false);
+			// The mixer (5) is driven by its drum script, switched on and off by the controller.
+			if (i == 5) game.controllersScripts[i].AddComponent<mixerControllerScript>().enabled = false;
 		}
 
 		level.targets = new GameObject[taskinfo.Length];
