@@ -44,7 +44,6 @@ namespace UnityEngine
 		{
 			try
 			{
-				Time.unscaledDeltaTime = deltaTime;
 				Time.deltaTime = deltaTime * Time.timeScale;
 				Time.time += Time.deltaTime;
 				Time.frameCount++;
@@ -136,12 +135,6 @@ namespace UnityEngine
 
 		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) =>
 			invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + time, rate = rate });
-
-		internal static void CancelInvokes(MonoBehaviour owner, string method) =>
-			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-			invokes.Any(i => i.owner == (object)owner && i.method == method);
 
 		static void RunInvokes()
 		{

@@ -28,8 +28,6 @@ namespace UnityEngine
 			Host.ScheduleDestroy(obj, Time.time + t);
 		}
 
-		public static void DontDestroyOnLoad(Object obj) { }
-
 		internal virtual void DestroyNow() { destroyed = true; }
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -82,7 +80,6 @@ namespace UnityEngine
 		public Transform transform => (Transform)components[0];
 		public GameObject gameObject => this;
 		public string tag { get; set; }
-		public int layer { get; set; }
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		public bool CompareTag(string t) => tag == t;
@@ -200,7 +197,7 @@ namespace UnityEngine
 		{
 			bool top = map == null;
 			map ??= new Dictionary<object, object>();
-			GameObject copy = new GameObject(name + (top ? "(Clone)" : "")) { tag = tag, layer = layer, active = active };
+			GameObject copy = new GameObject(name + (top ? "(Clone)" : "")) { tag = tag, active = active };
 			if (top) copy.active = false;
 			map[this] = copy;
 			map[transform] = copy.transform;
@@ -269,7 +266,6 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		bool isEnabled = true;
-		public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
 
 		public bool enabled
 		{
@@ -304,9 +300,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
-		public void CancelInvoke() => Host.CancelInvokes(this, null);
-		public void CancelInvoke(string methodName) => Host.CancelInvokes(this, methodName);
-		public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
 
@@ -319,7 +312,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.methodName == methodName);
 		public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
 		public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, c => c.routines.Contains(routine));
-		public void StopAllCoroutines() => Host.StopCoroutines(this);
 	}
 
 	public class YieldInstruction { }
@@ -340,7 +332,4 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 }

@@ -24,15 +24,12 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
 		public float mass { get; set; } = 1;
-		public Vector3 centerOfMass { get; set; }
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 		public Vector3 position { get => transform.position; set => transform.position = value; }
-		bool sleeping;
-		public void Sleep() => sleeping = true;
-		public void WakeUp() => sleeping = false;
-		public bool IsSleeping() => sleeping;
+		// Nothing is simulated, so there is nothing to put to sleep or wake.
+		public void Sleep() { }
+		public void WakeUp() { }
 
 		// A force acts for one fixed step on a unit mass.
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += force * Time.fixedDeltaTime;
@@ -49,7 +46,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 	}
 
 	public class BoxCollider : Collider { }
@@ -71,7 +67,6 @@ namespace UnityEngine
 	public class Joint : Component
 	{
 		public Rigidbody connectedBody { get; set; }
-		public float breakForce { get; set; } = float.PositiveInfinity;
 	}
 
 	public class FixedJoint : Joint { }
@@ -103,7 +98,7 @@ namespace UnityEngine
 		public void SetTexture(string property, Texture t) => textures[property] = t;
 		public Texture GetTexture(string property) => textures.TryGetValue(property, out Texture t) ? t : null;
 		public void SetTextureOffset(string property, Vector2 offset) => offsets[property] = offset;
-		public Vector2 GetTextureOffset(string property) => offsets.TryGetValue(property, out Vector2 v) ? v : Vector2.zero;
+		public Vector2 GetTextureOffset(string property) => offsets.TryGetValue(property, out Vector2 v) ? v : default;
 	}
 
 	public class Renderer : Component
@@ -111,7 +106,6 @@ namespace UnityEngine
 		Material ownMaterial;
 		public bool enabled { get; set; } = true;
 		public Material material { get => ownMaterial ??= new Material(); set => ownMaterial = value; }
-		public Material sharedMaterial { get => material; set => material = value; }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -119,10 +113,8 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		readonly List<int[]> submeshes = new List<int[]> { new int[0] };
-		public Vector3[] vertices { get; set; } = new Vector3[0];
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public int subMeshCount { get => submeshes.Count; set { while (submeshes.Count < value) submeshes.Add(new int[0]); } }
-		public int[] triangles { get => submeshes.SelectMany(t => t).ToArray(); set { submeshes.Clear(); submeshes.Add(value); } }
 		public int[] GetTriangles(int submesh) => (int[])submeshes[submesh].Clone();
 		public void SetTriangles(int[] triangles, int submesh) => submeshes[submesh] = (int[])triangles.Clone();
 	}
@@ -133,18 +125,12 @@ namespace UnityEngine
 		public Mesh sharedMesh { get => mesh; set => mesh = value; }
 	}
 
-	public class AudioClip : Object { }
-
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1;
-		public bool loop { get; set; }
 		public bool isPlaying { get; private set; }
 		/// <summary>How many times Play was called.</summary>
 		public int playCount { get; private set; }
 		public void Play() { isPlaying = true; playCount++; }
-		public void Stop() => isPlaying = false;
 	}
 
 	public class ParticleSystem : Component
@@ -161,27 +147,12 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HeaderAttribute : Attribute
 	{
 		public HeaderAttribute(string header) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
-	{
-		public RangeAttribute(float min, float max) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute
-	{
-		public TooltipAttribute(string tooltip) { }
 	}
 }
 

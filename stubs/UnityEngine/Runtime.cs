@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; } = 0.02f;
-		public static float unscaledDeltaTime { get; internal set; } = 0.02f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1;
 		public static int frameCount { get; internal set; }
@@ -18,9 +17,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -39,20 +36,14 @@ namespace UnityEngine
 		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public static void SetInt(string key, int value) => values[key] = value;
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static void SetFloat(string key, float value) => values[key] = value;
-		public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static void SetString(string key, string value) => values[key] = value;
 		public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteKey(string key) => values.Remove(key);
 		public static void DeleteAll() => values.Clear();
-		public static void Save() { }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Host.Log.Add(message?.ToString());
-		public static void LogWarning(object message) => Host.Log.Add(message?.ToString());
 		public static void LogError(object message) => Host.Log.Add(message?.ToString());
 	}
 
@@ -72,7 +63,6 @@ namespace UnityEngine
 		static int pendingLevel = -1;
 
 		public static int loadedLevel { get; private set; }
-		public static string loadedLevelName => "Level " + loadedLevel;
 		/// <summary>The scenes loaded additively, by name, in order.</summary>
 		public static readonly List<string> additiveLevels = new List<string>();
 		/// <summary>The URL last opened.</summary>
@@ -83,7 +73,6 @@ namespace UnityEngine
 		public static void LoadLevel(int index) => pendingLevel = index;
 		public static void LoadLevelAdditive(string name) => additiveLevels.Add(name);
 		public static void OpenURL(string url) => lastOpenedURL = url;
-		public static void Quit() { }
 
 		public static AsyncOperation LoadLevelAsync(int index)
 		{

@@ -15,23 +15,14 @@ namespace UnityEngine.UI
 	{
 		float fill = 1;
 		public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
-		public Sprite sprite { get; set; }
 	}
 
 	public class Button : Behaviour
 	{
-		public bool interactable { get; set; } = true;
 	}
 
 	public class Slider : Behaviour
 	{
 		public float value { get; set; }
-		public float minValue { get; set; }
-		public float maxValue { get; set; } = 1;
 	}
-}
-
-namespace UnityEngine
-{
-	public class Sprite : Object { }
 }
