@@ -37,8 +37,9 @@ public class StoryLevel
 	static GameObject[] Many(string name, int count, Transform parent, bool active = false) =>
 		Enumerable.Range(0, count).Select(i => Make(name + " " + i, parent, active)).ToArray();
 
-	/// <summary>The controller's object is built inactive and woken last, as a loaded scene is. A
-	/// free-roam scene holds every vehicle active, parked and kinematic until picked.</summary>
+	/// <summary>The controller's object is built inactive and woken last, as a loaded scene is. Only
+	/// the first task's vehicle is active and free; a free-roam scene holds every vehicle active,
+	/// parked and kinematic until picked.</summary>
 	public static StoryLevel Build(string[] taskinfo = null, int[] controllersNumbers = null, bool freeRoam = false)
 	{
 		taskinfo ??= new[] { "Park the bulldozer", "Park the excavator" };
@@ -130,10 +131,11 @@ public class StoryLevel
 		game.controllersScripts = new GameObject[vehicles];
 		for (int i = 0; i < vehicles; i++)
 		{
-			GameObject vehicle = level.vehicles[i] = Make("Vehicle " + i, null, i == 0 || freeRoam);
+			bool first = i == controllersNumbers[0];
+			GameObject vehicle = level.vehicles[i] = Make("Vehicle " + i, null, first || freeRoam);
 			vehicle.transform.position = new Vector3(i * 10, 0, 0);
 			vehicle.AddComponent<BoxCollider>();
-			vehicle.AddComponent<Rigidbody>().isKinematic = i != 0 || freeRoam;
+			vehicle.AddComponent<Rigidbody>().isKinematic = !first || freeRoam;
 			level.cars[i] = vehicle.AddComponent<RCC_CarControllerV3>();
 			level.cars[i].enabled = false;
 			level.cars[i].COM = Make("COM", vehicle.transform).transform;
@@ -147,8 +149,9 @@ public class StoryLevel
 			lights.hornSound = Add<AudioSource>("Horn sound", vehicle.transform);
 			lights.radioChatter = Add<AudioSource>("Radio chatter", vehicle.transform);
 			lights.parkSound = Add<AudioSource>("Park sound", vehicle.transform);
-			game.controllersScripts[i] = Make("Vehicle scripts " + i, null, false);
-			// The mixer (5) is driven by its drum script, switched on and off by the controller.
+			// The mixer (5) is driven by its drum script, switched on and off by the controller, so
+			// its object stays active.
+			game.controllersScripts[i] = Make("Vehicle scripts " + i, null, i == 5);
 			if (i == 5) game.controllersScripts[i].AddComponent<mixerControllerScript>().enabled = false;
 		}
 

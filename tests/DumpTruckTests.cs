@@ -14,7 +14,7 @@ public class DumpTruckTests : SceneTest
 
 	public DumpTruckTests()
 	{
-		gc = Level.Build(6);
+		gc = StoryLevel.Build(controllersNumbers: new[] { 6 }).game;
 		GameObject vehicle = gc.controllers[6];
 		bed = Make("bed", vehicle.transform);
 		door = Make("door", bed.transform);

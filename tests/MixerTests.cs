@@ -11,13 +11,13 @@ public class MixerTests : SceneTest
 
 	public MixerTests()
 	{
-		gc = Level.Build(5, 0);
+		gc = StoryLevel.Build(controllersNumbers: new[] { 5, 0 }).game;
 		root = Make("mixerControls");
 		GameObject drumObject = gc.controllersScripts[5];
 		drumObject.transform.SetParent(root.transform, false);
 		drum = drumObject.AddComponent<Rigidbody>();
-		mixer = drumObject.AddComponent<mixerControllerScript>();
-		wheel = gc.mixerSteeringWheel.GetComponent<Rigidbody>();
+		mixer = drumObject.GetComponent<mixerControllerScript>();
+		wheel = gc.mixerSteeringWheel.AddComponent<Rigidbody>();
 		mixer.steeringWheel = wheel.gameObject;
 		mixer.mixerRPMSlider = Make("rpm").AddComponent<Slider>();
 		mixer.progressImageParent = Make("progress");

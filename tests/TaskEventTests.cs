@@ -1,62 +1,10 @@
-using System.Linq;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityStandardAssets.Utility;
 using Xunit;
 
-/// <summary>
-/// A story level's GameControllerScript with only the fields its start, the vehicle hand-over and the
-/// info panel read; controllers[i] are vehicles with a body and a car controller, played in `order`.
-/// </summary>
+/// <summary>Checks and objects the vehicle functionality tests share.</summary>
 internal static class Level
 {
-	static GameObject[] Many(string name, int n, Transform parent = null) =>
-		Enumerable.Range(0, n).Select(i => { GameObject g = new GameObject(name + i); g.transform.SetParent(parent, false); return g; }).ToArray();
-
-	public static GameControllerScript Build(params int[] order)
-	{
-		GameControllerScript gc = new GameObject("GameController").AddComponent<GameControllerScript>();
-		int n = order.Max() + 1;
-		gc.controllersNumbers = order;
-		gc.controllers = Many("vehicle", n);
-		foreach (GameObject v in gc.controllers) { v.AddComponent<Rigidbody>(); v.AddComponent<RCC_CarControllerV3>(); }
-		gc.controllersScripts = Many("scripts", n);
-		gc.controllerPanels = Many("panel", n);
-		gc.summaryPanels = Many("summary", n);
-		gc.controls = Many("control", 10);
-		GameObject[] infoButton = Many("infoButton", 4, gc.controls[8].transform);
-		infoButton[0].AddComponent<Button>();
-		infoButton[3].AddComponent<Image>();
-		gc.objectiveElements = new GameObject[4];
-		gc.cameraButton = new GameObject("cameraButton");
-		gc.cameraNameText = new GameObject("cameraName");
-		gc.cameraObj = new GameObject("camera");
-		gc.cameraObj.AddComponent<RCC_Camera>();
-		gc.mixerAndWheelBarrowCamera = new GameObject("followCamera");
-		gc.mixerAndWheelBarrowCamera.AddComponent<SmoothFollow>();
-		gc.mixerCameraTransform = new GameObject("mixerCameraPoint");
-		gc.mixerSteeringWheel = new GameObject("mixerWheel");
-		gc.mixerSteeringWheel.AddComponent<Rigidbody>();
-		gc.fadeInOutImage = new GameObject("fade");
-		gc.controlDialogue = new GameObject("controlDialogue");
-		gc.loadingScreen = new GameObject("loading");
-		gc.vehicleSpeedText = new GameObject("speed").AddComponent<Text>();
-		gc.infoPanel = new GameObject("infoPanel");
-		gc.infoPanel.AddComponent<DOTweenAnimation>();
-		gc.taskinfo = new[] { "first task", "second task" };
-		GameObject[] tasks = Many("task", 2, gc.infoPanel.transform);
-		foreach (GameObject t in tasks) Many("marker", 1, Many("row", 1, t.transform)[0].transform)[0].SetActive(t == tasks[0]);
-		gc.infoPanelObjects = new GameControllerScript.info
-		{
-			tasks = tasks,
-			gameIncompleteImages = Many("incomplete", 2),
-			infoText = Many("text", 2).Select(g => g.AddComponent<Text>()).ToArray(),
-			skipTaskButton = Many("skip", 2),
-		};
-		return gc;
-	}
-
 	/// <summary>The first task is shown done and the panel played back for the completed objective.</summary>
 	public static bool InfoPanelUpdated(GameControllerScript gc) =>
 		!gc.infoPanelObjects.gameIncompleteImages[0].activeSelf && gc.infoPanel.GetComponent<DOTweenAnimation>().isBackwards;
@@ -87,7 +35,7 @@ public class TaskEventTests : SceneTest
 
 	public TaskEventTests()
 	{
-		gc = Level.Build(0);
+		gc = StoryLevel.Build().game;
 		vf = Level.Functionality(out next, out current);
 	}
 

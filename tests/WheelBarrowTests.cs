@@ -107,7 +107,7 @@ public class WheelBarrowDumpTests : SceneTest
 
 	public WheelBarrowDumpTests()
 	{
-		gc = Level.Build(2, 0);
+		gc = StoryLevel.Build(controllersNumbers: new[] { 2, 0 }).game;
 		vf = Level.Functionality(out next, out current);
 		w = vf.wheelBarrowFunctionalityObjects;
 		GameObject barrow = w.wheelBarrowPlayer = gc.controllers[2];
