@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class TutorialTests : SceneTest
+public class TutorialTests : VehicleTest
 {
 	tutorialController tutorial;
 	GameObject list, rccPanel, normalCam, mixerView, mixerCam, orbitRig, swipe, zoom;
@@ -43,8 +43,8 @@ public class TutorialTests : SceneTest
 		dozer = vehicles[0].AddComponent<bullDozerController>();
 		dozer.player = vehicles[0];
 		dozer.toBeChangeWith = new Material();
-		dozer.bullDozerArm = Part("Arm", vehicles[0]);
-		dozer.bullDozerCup = Part("Cup", vehicles[0]);
+		dozer.bullDozerArm = Part("Arm", vehicles[0].transform);
+		dozer.bullDozerCup = Part("Cup", vehicles[0].transform);
 
 		tutorial = Make("Tutorial").AddComponent<tutorialController>();
 		tutorial.rccCanvas = mobile.gameObject;
@@ -56,14 +56,6 @@ public class TutorialTests : SceneTest
 		tutorial.mixerCameraTransform = mixerCam;
 		tutorial.swipeInstruction = swipe;
 		tutorial.zoomInstruction = zoom;
-	}
-
-	static GameObject Part(string name, GameObject vehicle)
-	{
-		GameObject part = Make(name, vehicle.transform);
-		part.AddComponent<Rigidbody>();
-		part.AddComponent<MeshRenderer>();
-		return part;
 	}
 
 	Transform[] Children(int panel) => panels[panel].transform.Cast<Transform>().ToArray();

@@ -90,9 +90,9 @@ namespace UnityEngine
 		/// <summary>Clears the scene, time, input, PlayerPrefs, the log and the loaded level.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject g in GameObject.all.Where(g => g.transform.parent == null).ToArray()) g.DestroyNow();
+			ClearScene();
 			GameObject.all.Clear();
-			invokes.Clear(); coroutines.Clear(); destroys.Clear(); Log.Clear();
+			Log.Clear();
 			Touches.Clear(); KeysUp.Clear(); Acceleration = Vector3.zero;
 			InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Time.time = 0; Time.timeScale = 1; Time.deltaTime = 0.02f; Time.frameCount = 0;
