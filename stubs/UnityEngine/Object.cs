@@ -310,8 +310,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.methodName == methodName);
-		public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
-		public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, c => c.routines.Contains(routine));
 	}
 
 	public class YieldInstruction { }

@@ -59,9 +59,6 @@ namespace UnityEngine
 	{
 		public Collision(GameObject gameObject) { this.gameObject = gameObject; }
 		public GameObject gameObject { get; }
-		public Collider collider => gameObject.GetComponent<Collider>();
-		public Transform transform => gameObject.transform;
-		public Rigidbody rigidbody => gameObject.GetComponent<Rigidbody>();
 	}
 
 	public class Joint : Component
