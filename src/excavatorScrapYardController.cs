@@ -114,14 +114,14 @@ public class excavatorScrapYardController : MonoBehaviour {
 			case 3:
 				// Limits are compared with the quaternion x component, not with degrees. They are
 				// checked before the step, so one step may overshoot.
-				if (excavatorArm.transform.localRotation.x < armDownLimit) {
+				if (excavatorArm.transform.localRotation.x < armUpLimit) {
 
 					excavatorArm.transform.Rotate (excavatorArmTorqueValue*Time.deltaTime, 0, 0);
 				}
 				break;
 
 			case 4:
-				if (excavatorArm.transform.localRotation.x > armUpLimit) {
+				if (excavatorArm.transform.localRotation.x > armDownLimit) {
 
 					excavatorArm.transform.Rotate (-excavatorArmTorqueValue*Time.deltaTime, 0, 0);
 				}

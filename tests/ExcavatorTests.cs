@@ -143,6 +143,8 @@ public class ExcavatorTests : VehicleTest
 	[InlineData(false, 8, "ForeArm", -7.5f, 0f, 0f, 100f)]
 	[InlineData(true, 1, "Body", 0f, 0f, -10f, 0f)]
 	[InlineData(true, 2, "Body", 0f, 0f, 10f, 0f)]
+	[InlineData(true, 3, "Arm", 5f, 0f, 0f, 20f)]
+	[InlineData(true, 4, "Arm", -5f, 0f, 0f, 30f)]
 	[InlineData(true, 5, "Claw", 0f, 10f, 0f, 120f)]
 	[InlineData(true, 6, "Claw", 0f, -10f, 0f, 40f)]
 	public void TurningControllerTurnsTheHeldPartWithinItsLimit(bool scrapYard, int button, string part, float x, float y, float z, float past)
