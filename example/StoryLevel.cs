@@ -63,6 +63,7 @@ public class StoryLevel
 		game.objectiveElements = Many("Objective element", 4, canvas, false);
 		Make("Notice panel", game.objectiveElements[0].transform, false);
 		level.notice = game.objectiveElements[1].AddComponent<Text>();
+		game.objectiveElements[1].SetActive(true);
 		game.objectiveElements[3].SetActive(true);
 
 		game.pauseDialogue = Make("Pause dialogue", canvas, false);
@@ -75,7 +76,7 @@ public class StoryLevel
 		game.vehicleSpeedText = Add<Text>("Speed", canvas);
 		game.cameraNameText = Make("Camera name", canvas, false);
 		game.fadeInOutImage = Make("Fade", canvas, false);
-		game.loadingScreen = Make("Loading screen", canvas);
+		game.loadingScreen = Make("Loading screen", canvas, !freeRoam);
 		game.loadingImage = Add<Image>("Loading bar", game.loadingScreen.transform);
 		game.loadingImage.fillAmount = 0;
 		game.loadingInfoPanel = Make("Loading info", game.loadingScreen.transform);
@@ -105,8 +106,7 @@ public class StoryLevel
 		for (int i = 0; i < taskinfo.Length; i++)
 		{
 			Transform row = game.infoPanelObjects.tasks[i].transform;
-			Make("Marker", Make("Markers", row).transform, i == 0);
-			game.infoPanelObjects.gameIncompleteImages[i] = Make("Incomplete", row);
+			game.infoPanelObjects.gameIncompleteImages[i] = Make("Incomplete", Make("Status", row).transform);
 			game.infoPanelObjects.infoText[i] = Add<Text>("Text", row);
 			game.infoPanelObjects.skipTaskButton[i] = Make("Skip", row, false);
 		}

@@ -86,9 +86,10 @@ public class FinalDestination : MonoBehaviour
     private void Awake()
     {
         // These static events keep a reference to this instance until deactivateDelagates removes
-        // both handlers.
+        // each handler.
         GameControllerScript.deactivateAllDelegatesEventPublisher += deactivateDelagates;
         GameControllerScript.engineHasStartedPublisher += activateMinimapObjective;
+        AdsManager.disablingIntAdsEventPublisher += deactivateIsAdsToBeUsed;
     }
 
     void Start()
@@ -287,6 +288,7 @@ public class FinalDestination : MonoBehaviour
     {
         GameControllerScript.deactivateAllDelegatesEventPublisher -= deactivateDelagates;
         GameControllerScript.engineHasStartedPublisher -= activateMinimapObjective;
+        AdsManager.disablingIntAdsEventPublisher -= deactivateIsAdsToBeUsed;
     }
 
 }

@@ -310,9 +310,9 @@ public class GameControllerScript : MonoBehaviour {
             }
 
             AudioListener.volume = 0f;
-        }
 
-        if (Bl_HudManager != null)  Bl_HudManager.gameObject.SetActive(false);
+            if (Bl_HudManager != null)  Bl_HudManager.gameObject.SetActive(false);
+        }
 	}
    
     /// <summary>
@@ -1452,6 +1452,10 @@ public class GameControllerScript : MonoBehaviour {
             {
                 cameraButton.SetActive(false);
             }
+            else
+            {
+                cameraButton.SetActive(true);
+            }
 
             playerRef = controllers[vehicleNumber];
 
@@ -1648,6 +1652,7 @@ public class GameControllerScript : MonoBehaviour {
         RCC_Camera.changeCameraEventPublisher += new RCC_Camera.changeCameraEventHandler(changeCameraText);
         // The static flag outlives scene loads, so it is reset for each new level here.
         stateIsChanged = false;
+        taskSkipController.skipTaskCallsCount = 0;
 
     }
 

@@ -14,6 +14,7 @@ public class changePlayerObjectiveCompleted : MonoBehaviour {
     {
         // The minimap marker is enabled only once the engine-started event fires.
         GameControllerScript.engineHasStartedPublisher += new GameControllerScript.engineHasStartedHandler (activateMinimapObjective);
+        GameControllerScript.deactivateAllDelegatesEventPublisher += deactivateDelagates;
     }
 	// Use this for initialization
 	void Start () {
@@ -67,6 +68,12 @@ public class changePlayerObjectiveCompleted : MonoBehaviour {
     void activateMinimapObjective()
     {
         gameObject.GetComponent<bl_MiniMapItem>().enabled = true;
+    }
+
+    public void deactivateDelagates()
+    {
+        GameControllerScript.deactivateAllDelegatesEventPublisher -= deactivateDelagates;
+        GameControllerScript.engineHasStartedPublisher -= activateMinimapObjective;
     }
 
 }

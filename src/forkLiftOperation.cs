@@ -34,8 +34,9 @@ public class forkLiftOperation : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 
-		// Subscribes to a static event in Awake.
+		// Subscribes to static events in Awake; deactivateDelagates removes both.
 		GameControllerScript.engineHasStartedPublisher += activateMinimapObjective;
+		GameControllerScript.deactivateAllDelegatesEventPublisher += deactivateDelagates;
 	}
 
 
@@ -58,6 +59,12 @@ public class forkLiftOperation : MonoBehaviour {
 			// Only the first objective spot is enabled.
 			objectiveSpots [0].GetComponent<bl_MiniMapItem> ().enabled = true;
 		}
+	}
+
+	public void deactivateDelagates(){
+
+		GameControllerScript.deactivateAllDelegatesEventPublisher -= deactivateDelagates;
+		GameControllerScript.engineHasStartedPublisher -= activateMinimapObjective;
 	}
 
 }

@@ -52,6 +52,7 @@ public class parkingDestination : MonoBehaviour {
         // controller's event calls.
         GameControllerScript.deactivateAllDelegatesEventPublisher += deactivateDelagates;
         GameControllerScript.engineHasStartedPublisher += activateMinimapObjective;
+        AdsManager.disablingIntAdsEventPublisher += deactivateIsAdsToBeUsed;
     }
     void OnTriggerEnter(Collider other){
 		if (other.gameObject.tag == desiredTag) {
@@ -140,5 +141,6 @@ public class parkingDestination : MonoBehaviour {
     {
         GameControllerScript.deactivateAllDelegatesEventPublisher -= deactivateDelagates;
         GameControllerScript.engineHasStartedPublisher -= activateMinimapObjective;
+        AdsManager.disablingIntAdsEventPublisher -= deactivateIsAdsToBeUsed;
     }
 }

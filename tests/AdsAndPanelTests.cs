@@ -1,3 +1,4 @@
+using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,6 +18,15 @@ public class AdsAndPanelTests : SceneTest
 	}
 
 	static GameObject Notice(StoryLevel level) => level.game.objectiveElements[0].transform.GetChild(0).gameObject;
+
+	// The driven vehicle stays in the task's parking until the task completes.
+	static void Park(StoryLevel level, int task)
+	{
+		Collider body = System.Array.Find(level.vehicles, v => v.CompareTag("Player")).GetComponent<Collider>();
+		GameObject trigger = level.parkings[task].gameObject;
+		trigger.SendMessage("OnTriggerEnter", body);
+		while (trigger) { trigger.SendMessage("OnTriggerStay", body); Host.Frame(); }
+	}
 
 	// Job 7: lights and sounds reach the driven vehicle, the next one after the hand-over.
 	[Fact]
@@ -45,10 +55,7 @@ public class AdsAndPanelTests : SceneTest
 		game.playSound(5);
 		Assert.Contains("Wrong entry in playSound", Host.Log);
 
-		Collider body = level.vehicles[0].GetComponent<Collider>();
-		GameObject trigger = level.parkings[0].gameObject;
-		trigger.SendMessage("OnTriggerEnter", body);
-		while (trigger) { trigger.SendMessage("OnTriggerStay", body); Host.Frame(); }
+		Park(level, 0);
 		game.frontLights();
 		game.playSound(3);
 		Assert.True(level.lights[1].frontLights.activeSelf);
@@ -86,7 +93,8 @@ public class AdsAndPanelTests : SceneTest
 		Assert.True(button.enabled);
 	}
 
-	// Job 8: the skip button and the incomplete image follow the first task whose marker is on.
+	// Job 8: the skip button follows the first task whose incomplete image is on; updateInfoPanel
+	// hides that image.
 	[Fact]
 	public void SkipButtonAndInfoImageFollowTheFirstMarkedTask()
 	{
@@ -95,14 +103,11 @@ public class AdsAndPanelTests : SceneTest
 		Assert.True(info.skipTaskButton[0].activeSelf);
 		Assert.False(info.skipTaskButton[1].activeSelf);
 
-		info.tasks[0].transform.GetChild(0).GetChild(0).gameObject.SetActive(false);
-		info.tasks[1].transform.GetChild(0).GetChild(0).gameObject.SetActive(true);
-		level.game.updateSkipButtonActivation();
+		Park(level, 0);
 		Assert.False(info.skipTaskButton[0].activeSelf);
 		Assert.True(info.skipTaskButton[1].activeSelf);
 
 		level.game.updateInfoPanel();
-		Assert.True(info.gameIncompleteImages[0].activeSelf);
 		Assert.False(info.gameIncompleteImages[1].activeSelf);
 	}
 
@@ -169,6 +174,7 @@ public class AdsAndPanelTests : SceneTest
 		level.game.infoPanelObjects.skipTaskButton[0].GetComponent<taskSkipController>().WatchAdToSkip();
 
 		Assert.True(Notice(level).activeSelf);
+		Assert.True(level.notice.gameObject.activeInHierarchy);
 		Assert.Equal(message, level.notice.text);
 		Assert.Equal(0, taskSkipController.skipTaskCallsCount);
 		Assert.Equal("Player", level.vehicles[0].tag);
@@ -177,6 +183,21 @@ public class AdsAndPanelTests : SceneTest
 		Host.Run(0.2f);
 		Assert.False(Notice(level).activeSelf);
 		Assert.Equal("", level.notice.text);
+	}
+
+	// Job 10: once a rewarded skip was granted in the level, a parking shows no interstitial.
+	[Theory]
+	[InlineData(FGLEnhance.RewardedAdAnswer.Granted, 0)]
+	[InlineData(FGLEnhance.RewardedAdAnswer.Declined, 1)]
+	public void ParkingShowsNoInterstitialOnceASkipWasGranted(FGLEnhance.RewardedAdAnswer answer, int shown)
+	{
+		StoryLevel level = Play();
+		level.parkings[1].isAdsToBeUsed = true;
+		level.targets[1].SetActive(true);
+		FGLEnhance.RewardedAnswer = answer;
+		level.game.infoPanelObjects.skipTaskButton[0].GetComponent<taskSkipController>().WatchAdToSkip();
+		Park(level, 1);
+		Assert.Equal(shown, Host.Log.Count(line => line == "Analytics: interstitial ad called, Parking destination"));
 	}
 
 	static void RunTo(float time) { while (Time.time < time) Host.Frame(0.1f); }

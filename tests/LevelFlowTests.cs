@@ -56,6 +56,17 @@ public class LevelFlowTests : SceneTest
 		return level;
 	}
 
+	// The scene that a menu button loads, built once the loading bar is done, with the engine started.
+	static StoryLevel NextPlaying()
+	{
+		Host.Run(2);
+		StoryLevel level = StoryLevel.Build();
+		Host.Frame();
+		level.game.selectControls(1);
+		level.game.toggleEngine();
+		return level;
+	}
+
 	static GameControllerScript.GameState State(StoryLevel level) => level.game.currentState;
 
 	static bool[] Shown(GameObject[] objects) => objects.Select(o => o.activeSelf).ToArray();
@@ -290,6 +301,39 @@ public class LevelFlowTests : SceneTest
 		Assert.Equal(3, Application.loadedLevel);
 	}
 
+	[Fact]
+	public void ReplayAfterAHandOverAtAMarkerStartsTheEngine()
+	{
+		StoryLevel level = Playing();
+		GameObject marker = Make("Change player marker");
+		marker.AddComponent<bl_MiniMapItem>();
+		marker.AddComponent<changePlayerObjectiveCompleted>().nextObjective = level.targets[1];
+		Collider driver = Make("Driver", level.vehicles[0].transform).AddComponent<BoxCollider>();
+		driver.tag = "playerCollider";
+		marker.SendMessage("OnTriggerEnter", driver);
+		while (marker) { marker.SendMessage("OnTriggerStay", driver); Host.Frame(); }
+		level.game.changingPlayer();
+		level.game.levelClearMenu(1);
+
+		Assert.Equal(GameControllerScript.GameState.isGamePlay, State(NextPlaying()));
+	}
+
+	[Fact]
+	public void NextLevelStarsCountOnlyItsOwnSkips()
+	{
+		StoryLevel level = Playing();
+		FGLEnhance.RewardedAnswer = FGLEnhance.RewardedAdAnswer.Granted;
+		level.game.infoPanelObjects.skipTaskButton[0].GetComponent<taskSkipController>().WatchAdToSkip();
+		level.game.changingPlayer();
+		level.game.levelClearMenu(2);
+
+		StoryLevel next = NextPlaying();
+		next.game.changingPlayer();
+		next.game.changingPlayer();
+		Host.Frame();
+		Assert.Equal(3, next.game.starsLevelClearCanvas.Cast<Transform>().Count(s => s.gameObject.activeSelf));
+	}
+
 	// 4. Game over
 
 	[Theory]
@@ -327,8 +371,10 @@ public class LevelFlowTests : SceneTest
 		PlayerPrefs.SetInt("Sound", 1);
 		StoryLevel level = Playing();
 		GameControllerScript game = level.game;
+		GameObject hud = Object.FindObjectOfType<bl_HudManager>().gameObject;
 
 		game.pauseGame();
+		Assert.False(hud.activeSelf);
 		Assert.Equal(GameControllerScript.GameState.isPause, State(level));
 		Assert.Equal(1, PlayerPrefs.GetInt("Pause"));
 		Assert.True(game.pauseDialogue.activeSelf);
@@ -347,15 +393,18 @@ public class LevelFlowTests : SceneTest
 		Assert.True(game.controllerPanels[0].activeSelf);
 		Assert.False(game.controllerImagesPauseMenu[0].transform.parent.gameObject.activeSelf);
 		Assert.Equal(1f, AudioListener.volume);
+		Assert.True(hud.activeSelf);
 	}
 
 	[Fact]
 	public void PauseWhileWaitingForTheEngineOnlyCallsAnalytics()
 	{
 		StoryLevel level = Level();
+		GameObject hud = Object.FindObjectOfType<bl_HudManager>().gameObject;
 		level.game.selectControls(1);
 		level.game.pauseGame();
 		Assert.Contains("Analytics: interstitial ad called, Pause", Host.Log);
+		Assert.True(hud.activeSelf);
 		Assert.False(level.game.pauseDialogue.activeSelf);
 		Assert.Equal(0, PlayerPrefs.GetInt("Pause"));
 		Assert.All(level.game.controls, c => Assert.True(c.activeSelf));
@@ -396,6 +445,7 @@ public class LevelFlowTests : SceneTest
 		StoryLevel level = Level(20, new[] { 0, 1, 2 }, true);
 		GameControllerScript game = level.game;
 		Assert.True(game.vehicleSelectionPanel.activeSelf);
+		Assert.False(game.loadingScreen.activeSelf);
 
 		game.freeRoamPlayerSelection(1);
 		Assert.Equal("Player", level.vehicles[1].tag);
@@ -434,5 +484,8 @@ public class LevelFlowTests : SceneTest
 		Assert.False(level.game.cameraButton.activeSelf);
 		Assert.True(level.game.mixerAndWheelBarrowCamera.activeSelf && follow.enabled);
 		Assert.Equal((2.2f, 1.25f), (follow.distance, follow.height));
+
+		level.game.freeRoamPlayerSelection(0);
+		Assert.True(level.game.cameraButton.activeSelf);
 	}
 }
