@@ -20,13 +20,8 @@ public class AdsAndPanelTests : SceneTest
 	static GameObject Notice(StoryLevel level) => level.game.objectiveElements[0].transform.GetChild(0).gameObject;
 
 	// The driven vehicle stays in the task's parking until the task completes.
-	static void Park(StoryLevel level, int task)
-	{
-		Collider body = System.Array.Find(level.vehicles, v => v.CompareTag("Player")).GetComponent<Collider>();
-		GameObject trigger = level.parkings[task].gameObject;
-		trigger.SendMessage("OnTriggerEnter", body);
-		while (trigger) { trigger.SendMessage("OnTriggerStay", body); Host.Frame(); }
-	}
+	static void Park(StoryLevel level, int task) =>
+		EnterAndStayUntilGone(level.parkings[task].gameObject, System.Array.Find(level.vehicles, v => v.CompareTag("Player")).GetComponent<Collider>());
 
 	// Job 7: lights and sounds reach the driven vehicle, the next one after the hand-over.
 	[Fact]

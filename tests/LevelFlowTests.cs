@@ -20,10 +20,7 @@ public class LevelFlowTests : SceneTest
 
 		for (int task = 0; task < 2; task++)
 		{
-			Collider body = level.vehicles[task].GetComponent<Collider>();
-			GameObject trigger = level.parkings[task].gameObject;
-			trigger.SendMessage("OnTriggerEnter", body);
-			while (trigger) { trigger.SendMessage("OnTriggerStay", body); Host.Frame(); }
+			EnterAndStayUntilGone(level.parkings[task].gameObject, level.vehicles[task].GetComponent<Collider>());
 			Host.Run(1.5f);
 		}
 
@@ -140,10 +137,7 @@ public class LevelFlowTests : SceneTest
 		level.rccCamera.orbitCamera.SetActive(true);
 		level.cars[0].speed = 5;
 
-		Collider body = level.vehicles[0].GetComponent<Collider>();
-		GameObject trigger = level.parkings[0].gameObject;
-		trigger.SendMessage("OnTriggerEnter", body);
-		while (trigger) { trigger.SendMessage("OnTriggerStay", body); Host.Frame(); }
+		EnterAndStayUntilGone(level.parkings[0].gameObject, level.vehicles[0].GetComponent<Collider>());
 
 		Assert.Equal("Untagged", level.vehicles[0].tag);
 		Assert.True(level.vehicles[0].GetComponent<Rigidbody>().isKinematic);
@@ -310,8 +304,7 @@ public class LevelFlowTests : SceneTest
 		marker.AddComponent<changePlayerObjectiveCompleted>().nextObjective = level.targets[1];
 		Collider driver = Make("Driver", level.vehicles[0].transform).AddComponent<BoxCollider>();
 		driver.tag = "playerCollider";
-		marker.SendMessage("OnTriggerEnter", driver);
-		while (marker) { marker.SendMessage("OnTriggerStay", driver); Host.Frame(); }
+		EnterAndStayUntilGone(marker, driver);
 		level.game.changingPlayer();
 		level.game.levelClearMenu(1);
 

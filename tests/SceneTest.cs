@@ -31,4 +31,12 @@ public abstract class SceneTest : IDisposable
 		if (parent != null) go.transform.SetParent(parent, false);
 		return go;
 	}
+
+	// The physics engine's callbacks for a body that enters the trigger and stays, once a frame,
+	// until the trigger is gone.
+	protected static void EnterAndStayUntilGone(GameObject trigger, Collider body)
+	{
+		trigger.SendMessage("OnTriggerEnter", body);
+		while (trigger) { trigger.SendMessage("OnTriggerStay", body); Host.Frame(); }
+	}
 }
