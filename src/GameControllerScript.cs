@@ -405,6 +405,11 @@ public class GameControllerScript : MonoBehaviour {
                     // images must share one parent.
                     controllerImagesPauseMenu[0].transform.parent.gameObject.SetActive(false);
 
+                    // Control 7 stays hidden for type 3, as engine start and the hand-over leave it.
+                    if (controllersNumbers[vehicleNumberFreeRoam] == 3)
+                    {
+                        controls[7].SetActive(false);
+                    }
                     if (controllersNumbers[vehicleNumberFreeRoam] == 2)
                     {
                         controls[7].SetActive(false);
@@ -423,6 +428,10 @@ public class GameControllerScript : MonoBehaviour {
 
                     controllerImagesPauseMenu[0].transform.parent.gameObject.SetActive(false);
 
+                    if (controllersNumbers[controllerCounter] == 3)
+                    {
+                        controls[7].SetActive(false);
+                    }
                     if (controllersNumbers[controllerCounter] == 5 || controllersNumbers[controllerCounter] == 2)
                     {
                         controls[7].SetActive(false);
@@ -481,8 +490,8 @@ public class GameControllerScript : MonoBehaviour {
                             }
                         }
 
-                        rcc_CarControllerV3.RCCSettingsInstance.useAccelerometerForSteering = false;
-                        rcc_CarControllerV3.RCCSettingsInstance.useSteeringWheelForSteering = true;
+                        RCC_Settings.Instance.useAccelerometerForSteering = false;
+                        RCC_Settings.Instance.useSteeringWheelForSteering = true;
 
                         break;
                     case 1:
@@ -498,8 +507,8 @@ public class GameControllerScript : MonoBehaviour {
                                 rccControlsPauseMenu[i].SetActive(false);
                             }
                         }
-                        rcc_CarControllerV3.RCCSettingsInstance.useAccelerometerForSteering = true;
-                        rcc_CarControllerV3.RCCSettingsInstance.useSteeringWheelForSteering = false;
+                        RCC_Settings.Instance.useAccelerometerForSteering = true;
+                        RCC_Settings.Instance.useSteeringWheelForSteering = false;
                         break;
                     case 2:
                         typeOfControl = 0;
@@ -514,12 +523,12 @@ public class GameControllerScript : MonoBehaviour {
                                 rccControlsPauseMenu[i].SetActive(false);
                             }
                         }
-                        rcc_CarControllerV3.RCCSettingsInstance.useAccelerometerForSteering = false;
-                        rcc_CarControllerV3.RCCSettingsInstance.useSteeringWheelForSteering = false;
+                        RCC_Settings.Instance.useAccelerometerForSteering = false;
+                        RCC_Settings.Instance.useSteeringWheelForSteering = false;
                         break;
                     default:
-                        rcc_CarControllerV3.RCCSettingsInstance.useAccelerometerForSteering = false;
-                        rcc_CarControllerV3.RCCSettingsInstance.useSteeringWheelForSteering = false;
+                        RCC_Settings.Instance.useAccelerometerForSteering = false;
+                        RCC_Settings.Instance.useSteeringWheelForSteering = false;
                         break;
                 }
 
@@ -989,7 +998,9 @@ public class GameControllerScript : MonoBehaviour {
         if (currentState == GameState.isWaitForStart)
         {
             StartCoroutine(rcc_CarControllerV3.StartEngineDelayed());
-            AudioListener.volume = 1f;
+            // Sound turned off in the pause menu stays off; with no choice saved the sound plays.
+            if (PlayerPrefs.GetInt("Sound", 1) == 1)
+                AudioListener.volume = 1f;
 
             // The objectives listening for the engine switch their minimap items on.
             if (engineHasStartedPublisher != null)

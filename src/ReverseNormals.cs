@@ -29,7 +29,8 @@ public class ReverseNormals : MonoBehaviour {
             }
         }
         
-        // The collider takes the flipped mesh so collisions match what is drawn.
-        GetComponent<MeshCollider>().sharedMesh = filter.mesh;
+        // The collider, where there is one, takes the flipped mesh so collisions match what is drawn.
+        if (GetComponent<MeshCollider>() != null)
+            GetComponent<MeshCollider>().sharedMesh = filter.mesh;
     }
 }

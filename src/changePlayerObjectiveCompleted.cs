@@ -41,8 +41,9 @@ public class changePlayerObjectiveCompleted : MonoBehaviour {
     {
         if(other.gameObject.CompareTag("playerCollider"))
         {
-            // Each entry queues another delayed call; after the first runs the object is
-            // destroyed, so later calls do not run.
+            // Each entry starts the three-second wait over, so a call queued by an earlier visit
+            // cannot swap the vehicle early.
+            CancelInvoke("changingPlayer");
             Invoke("changingPlayer", 3f);
             
         }

@@ -21,6 +21,7 @@ public class collisionStay : MonoBehaviour {
 	public float selfTerminateAfter;
 
 	private float timer;
+	private float lastStayTime = -1f;
 	private bool runOnce;
 
 	// Use this for initialization
@@ -29,9 +30,9 @@ public class collisionStay : MonoBehaviour {
 	}
 	
 	void OnTriggerStay (Collider other) {
-		if (other.gameObject.CompareTag(tagToBeDetected)) {
-			// Adds deltaTime on every stay callback. Two tagged colliders inside at once make the
-			// timer run up twice as fast.
+		if (other.gameObject.CompareTag(tagToBeDetected) && lastStayTime != Time.time) {
+			// Adds deltaTime once per step, however many tagged colliders stay inside.
+			lastStayTime = Time.time;
 			timer += Time.deltaTime;
 			if (timer > stayTimeInCollider) {
 				timer = 0f;

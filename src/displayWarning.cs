@@ -17,8 +17,9 @@ public class displayWarning : MonoBehaviour {
 			print ("excavator bucket collision took place blue outline");
 			FindObjectOfType<GameControllerScript> ().objectiveElements [0].SetActive (true);
 			FindObjectOfType<GameControllerScript> ().objectiveElements [1].GetComponent<UnityEngine.UI.Text> ().text = "Don't Damage The Excavator, Avoid Blue Outline";
-			// Each hit schedules its own hide call. Quick repeated hits can hide a newer warning
-			// early.
+			// Each hit starts the two seconds over, so an earlier hit's hide call cannot cut a newer
+			// warning short.
+			CancelInvoke ("deactiveWarning");
 			Invoke ("deactiveWarning", 2f);
 		}
 	}

@@ -20,6 +20,8 @@ public class distanceChecker : MonoBehaviour
  
     void Update()
     {
+        // Until assignObjects has found the player there is no distance to show.
+        if (player == null) return;
         distanceIs = Vector3.Distance(player.gameObject.transform.position, distanceB.transform.position);
         Debug.Log(distanceIs);
 

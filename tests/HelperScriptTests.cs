@@ -17,15 +17,17 @@ public class HelperScriptTests : SceneTest
 		Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 1), colour.color);
 	}
 
-	[Fact]
-	public void ReverseNormalsFlipsNormalsAndWindingOfEverySubmeshAndGivesTheColliderTheMesh()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void ReverseNormalsFlipsNormalsAndWindingOfEverySubmeshAndGivesTheColliderTheMesh(bool withCollider)
 	{
 		GameObject dome = Make("Dome");
 		Mesh mesh = new Mesh { normals = new[] { Vector3.up, Vector3.forward }, subMeshCount = 2 };
 		mesh.SetTriangles(new[] { 0, 1, 2, 2, 1, 3 }, 0);
 		mesh.SetTriangles(new[] { 4, 5, 6 }, 1);
 		dome.AddComponent<MeshFilter>().mesh = mesh;
-		MeshCollider collider = dome.AddComponent<MeshCollider>();
+		MeshCollider collider = withCollider ? dome.AddComponent<MeshCollider>() : null;
 		dome.AddComponent<ReverseNormals>();
 
 		Host.Frame();
@@ -33,7 +35,7 @@ public class HelperScriptTests : SceneTest
 		Assert.Equal(new[] { Vector3.down, Vector3.back }, mesh.normals);
 		Assert.Equal(new[] { 1, 0, 2, 1, 2, 3 }, mesh.GetTriangles(0));
 		Assert.Equal(new[] { 5, 4, 6 }, mesh.GetTriangles(1));
-		Assert.Same(mesh, collider.sharedMesh);
+		if (withCollider) Assert.Same(mesh, collider.sharedMesh);
 	}
 
 	[Fact]

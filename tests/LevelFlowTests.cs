@@ -112,6 +112,16 @@ public class LevelFlowTests : SceneTest
 		Assert.Equal("12", game.vehicleSpeedText.text);
 	}
 
+	[Fact]
+	public void EngineStartKeepsTheSoundOffThatThePlayerChose()
+	{
+		PlayerPrefs.SetInt("Sound", 0);
+		StoryLevel level = Level();
+		level.game.selectControls(1);
+		level.game.toggleEngine();
+		Assert.Equal(0f, AudioListener.volume);
+	}
+
 	[Theory]
 	[InlineData(0, false, false)]
 	[InlineData(2, false, true)]
@@ -404,14 +414,19 @@ public class LevelFlowTests : SceneTest
 		Assert.Equal(GameControllerScript.GameState.isWaitForStart, State(level));
 	}
 
-	[Fact]
-	public void PauseSoundButtonTogglesAndSteeringButtonCyclesTheModes()
+	[Theory]
+	[InlineData(0)]
+	[InlineData(5)]   // the mixer drives without the car controller
+	public void PauseSoundButtonTogglesAndSteeringButtonCyclesTheModes(int first)
 	{
-		StoryLevel level = Level();
+		StoryLevel level = Level(3, new[] { first, 1 });
 		GameControllerScript game = level.game;
 		RCC_Settings settings = level.cars[0].RCCSettingsInstance;
-		game.selectControls(0);
-		game.toggleEngine();
+		if (first != 5)
+		{
+			game.selectControls(0);
+			game.toggleEngine();
+		}
 		game.pauseGame();
 
 		game.pauseElements(3);

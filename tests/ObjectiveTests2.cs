@@ -381,7 +381,6 @@ public class ObjectiveTests2 : SceneTest
 		checker.distanceB = spot;
 		checker.safe_L_empty = Make("Gauge").AddComponent<Image>();
 		checker.fill_value = 0.01f;
-		checker.player = level.vehicles[0];
 		Host.Run(1.1f);
 		Assert.Equal(0.7f, checker.safe_L_empty.fillAmount, 4);
 	}

@@ -136,6 +136,9 @@ namespace UnityEngine
 		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) =>
 			invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + time, rate = rate });
 
+		internal static void CancelInvoke(MonoBehaviour owner, string method) =>
+			invokes.RemoveAll(i => i.owner == (object)owner && i.method == method);
+
 		static void RunInvokes()
 		{
 			foreach (Invocation i in invokes.Where(i => i.due <= Time.time + 1e-5f).OrderBy(i => i.due).ToArray())
