@@ -252,6 +252,12 @@ public class bullDozerController : MonoBehaviour
         Application.LoadLevel(0);
     }
 
+    // The static events outlive this scene, so the handlers go with this object.
+    void OnDestroy()
+    {
+        deactivateDelegate();
+    }
+
     public void deactivateDelegate()
     {
         // Removes the handlers added in Awake so this object stops reacting to tutorial events.

@@ -176,6 +176,11 @@ public class bullDozerControllerWithoutPhysics : MonoBehaviour {
 		Application.LoadLevel (0);
 	}
 
+	// The static events outlive this scene, so the handlers go with this object.
+	void OnDestroy(){
+		deactivateDelegate();
+	}
+
 	/// <summary>
 	/// Removes both tutorial subscriptions. The static events would otherwise keep calling this
 	/// instance.

@@ -55,8 +55,8 @@ public class craneControllerScript : MonoBehaviour
 
     void Awake()
     {
-        // Subscribed in Awake and removed only in delegateUnsubscriber; the events are static, so
-        // a destroyed crane stays subscribed until the tutorial raises its unsubscribe event.
+        // Subscribed in Awake and removed in delegateUnsubscriber, which the tutorial's unsubscribe
+        // event and OnDestroy call; the events are static.
         tutorialController.emptyListEventPublisher += new tutorialController.emptyListEventHandler(makingListEmpty);
         tutorialController.unsubscribeTutorialEventPublisher += new tutorialController.unsubscribeTutorialEventHandler(delegateUnsubscriber);
         // This edits the shared material asset, so the outline width applies to every renderer
@@ -279,7 +279,8 @@ public class craneControllerScript : MonoBehaviour
             applyingConstraints(val);
         }
 
-        if(val == 7 || val==8)
+        // The legs sound only for a press that moves them: button 7 is refused at 2 km/h or more.
+        if(val == 7 && player.GetComponent<RCC_CarControllerV3>().speed < 2 || val==8)
         {
             feetLiftSound.Play();
         }
@@ -571,6 +572,12 @@ public class craneControllerScript : MonoBehaviour
     public void makingListEmpty()
     {
         CanvasbuttonsPressed.Clear();
+    }
+
+    // The static events outlive this scene, so the handlers go with this object.
+    void OnDestroy()
+    {
+        delegateUnsubscriber();
     }
 
     public void delegateUnsubscriber()

@@ -164,7 +164,7 @@ public class craneControllerWithoutPhysics : MonoBehaviour {
 			materialsChangedList.Add (val);
 		}
 		// The feet can only be lowered while the RCC speed is below 4. Otherwise the objective
-		// panel shows a warning instead. The outline and the sound still play.
+		// panel shows a warning instead, and only the outline still plays.
 		if (val == 7) {
 			if (player.GetComponent<RCC_CarControllerV3> ().speed < 4f) {
 				canvasButtonValue = val;
@@ -177,7 +177,7 @@ public class craneControllerWithoutPhysics : MonoBehaviour {
 			canvasButtonValue = val;
 			playerNeedsSomething = true;
 		}
-		if (val == 7 || val == 8) {
+		if (val == 7 && player.GetComponent<RCC_CarControllerV3> ().speed < 4f || val == 8) {
 			feetLiftSound.Play ();
 		}
 		changeMaterialToNew ();
@@ -322,6 +322,11 @@ public class craneControllerWithoutPhysics : MonoBehaviour {
 
 	public void makingListEmpty(){
 		CanvasbuttonsPressed.Clear ();
+	}
+
+	// The static events outlive this scene, so the handlers go with this object.
+	void OnDestroy(){
+		delegateUnsubscriber();
 	}
 
 	public void delegateUnsubscriber(){

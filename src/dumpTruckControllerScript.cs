@@ -104,6 +104,12 @@ public class dumpTruckControllerScript : MonoBehaviour
         CanvasbuttonsPressed.Clear();
     }
 
+    // The static events outlive this scene, so the handlers go with this object.
+    void OnDestroy()
+    {
+        delegateUnsubscriber();
+    }
+
     public void delegateUnsubscriber()
     {
         tutorialController.emptyListEventPublisher -= new tutorialController.emptyListEventHandler(makingListEmpty);

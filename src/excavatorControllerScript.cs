@@ -498,6 +498,11 @@ public class excavatorControllerScript : MonoBehaviour {
 		CanvasbuttonsPressed.Clear();
 	}
 
+	// The static events outlive this scene, so the handlers go with this object.
+	void OnDestroy(){
+		delegateUnsubscriber();
+	}
+
 	/// <summary>
 	/// Removes both tutorial subscriptions, including this handler's own.
 	/// </summary>

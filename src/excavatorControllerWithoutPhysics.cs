@@ -304,8 +304,8 @@ public class excavatorControllerWithoutPhysics : MonoBehaviour {
 			break;
 
 		case 4:
-			tempMaterial = excavatorArm.transform.GetChild(0).GetComponent<Renderer>().material;
-			toBeChangeWith.mainTexture = excavatorArm.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture;
+			tempMaterial = excavatorArm.GetComponent<Renderer>().material;
+			toBeChangeWith.mainTexture = excavatorArm.GetComponent<Renderer>().material.mainTexture;
 			excavatorArm.GetComponent<Renderer> ().material = toBeChangeWith;
 
 			break;
@@ -421,6 +421,11 @@ public class excavatorControllerWithoutPhysics : MonoBehaviour {
 
 		CanvasbuttonsPressed.Clear ();
 	
+	}
+
+	// The static events outlive this scene, so the handlers go with this object.
+	void OnDestroy(){
+		delegateUnsubscriber();
 	}
 
 	/// <summary>

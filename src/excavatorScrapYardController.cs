@@ -282,15 +282,15 @@ public class excavatorScrapYardController : MonoBehaviour {
 			break;
 
 		case 3:
-			tempMaterial = excavatorArm.transform.GetChild(0).GetComponent<Renderer>().material;
-			toBeChangeWith.mainTexture = excavatorArm.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture;
+			tempMaterial = excavatorArm.GetComponent<Renderer>().material;
+			toBeChangeWith.mainTexture = excavatorArm.GetComponent<Renderer>().material.mainTexture;
 			excavatorArm.GetComponent<Renderer> ().material = toBeChangeWith;
 
 			break;
 
 		case 4:
-			tempMaterial = excavatorArm.transform.GetChild(0).GetComponent<Renderer>().material;
-			toBeChangeWith.mainTexture = excavatorArm.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture;
+			tempMaterial = excavatorArm.GetComponent<Renderer>().material;
+			toBeChangeWith.mainTexture = excavatorArm.GetComponent<Renderer>().material.mainTexture;
 			excavatorArm.GetComponent<Renderer> ().material = toBeChangeWith;
 
 			break;
@@ -406,6 +406,11 @@ public class excavatorScrapYardController : MonoBehaviour {
 
 		CanvasbuttonsPressed.Clear ();
 
+	}
+
+	// The static events outlive this scene, so the handlers go with this object.
+	void OnDestroy(){
+		delegateUnsubscriber();
 	}
 
 	/// <summary>

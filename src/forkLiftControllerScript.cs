@@ -212,6 +212,11 @@ public class forkLiftControllerScript : MonoBehaviour {
 		CanvasbuttonsPressed.Clear();
 	}
 
+	// The static events outlive this scene, so the handlers go with this object.
+	void OnDestroy(){
+		delegateUnsubscriber();
+	}
+
 	public void delegateUnsubscriber(){
 
 		tutorialController.emptyListEventPublisher -= makingListEmpty;

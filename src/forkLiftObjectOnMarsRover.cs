@@ -37,7 +37,10 @@ public class forkLiftObjectOnMarsRover : MonoBehaviour {
 
 			other.transform.localEulerAngles = this.transform.localEulerAngles;
 
-			// Removing the Rigidbody keeps physics from moving the placed object.
+			// Removing the Rigidbody keeps physics from moving the placed object. A joint still
+			// holding it to the forks goes first, because the joint needs the Rigidbody.
+			if (other.GetComponent<FixedJoint> () != null)
+				Destroy (other.GetComponent<FixedJoint> ());
 			Destroy (other.GetComponent<Rigidbody> ());
 
 		}

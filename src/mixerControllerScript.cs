@@ -59,8 +59,8 @@ public class mixerControllerScript : MonoBehaviour {
 
 	bool runOnce = true;
 	/// <summary>
-	/// Subscribes to static tutorial events; delegateUnsubscriber has to run before this object
-	/// goes away or the static events keep a reference to it.
+	/// Subscribes to static tutorial events; OnDestroy runs delegateUnsubscriber, so the static
+	/// events keep no reference to this object once it goes away.
 	/// </summary>
 	void Awake()
 	{
@@ -218,6 +218,12 @@ public class mixerControllerScript : MonoBehaviour {
 		GetComponent<Rigidbody> ().isKinematic = false;
 		steeringWheel.GetComponent<Rigidbody> ().isKinematic = false;
 	}
+	// The static events outlive this scene, so the handlers go with this object.
+	void OnDestroy()
+	{
+		delegateUnsubscriber();
+	}
+
 	public void delegateUnsubscriber()
 	{
 		tutorialController.emptyListEventPublisher -= mixerIsDeactivatedInTutorialScene;

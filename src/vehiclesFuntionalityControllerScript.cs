@@ -317,12 +317,12 @@ public class vehiclesFuntionalityControllerScript : MonoBehaviour
 
             }
             
-            // Releases the lock that wheelBarrowStartOperation set. This runs whether or not
-            // useDifferentObjectives is set.
-            gameManager.controls[7].SetActive(true);
-            gameManager.playerRef.GetComponent<Rigidbody>().isKinematic = false;
         }
         yield return null;
+        // Releases the lock that wheelBarrowStartOperation sets after starting this. This runs
+        // whether or not useDifferentObjectives is set, and also when no ground pile is left.
+        gameManager.controls[7].SetActive(true);
+        gameManager.playerRef.GetComponent<Rigidbody>().isKinematic = false;
     }
     IEnumerator wheelBarrowChasisRotation()
     {
@@ -375,6 +375,9 @@ public class vehiclesFuntionalityControllerScript : MonoBehaviour
             StopCoroutine("platformRotateUp");
             StartCoroutine("platformRotateDown");
             StopCoroutine("dumperTruckEmpty");
+            // The stopped dump no longer reaches its end, so the truck is released here.
+            gameManager.playerRef.GetComponent<Rigidbody>().isKinematic = false;
+            gameManager.controls[7].SetActive(true);
         }
     }
 

@@ -44,7 +44,7 @@ public class wheelBarrowController : MonoBehaviour {
             if (rotationValue == 1 && firstTime)
             {
                 player.GetComponent<Rigidbody>().rotation = Quaternion.Lerp(player.transform.rotation,
-                    Quaternion.Euler(20f, temp.y * 100f, temp.z * 100f), 5 * Time.deltaTime);
+                    Quaternion.Euler(20f, temp.y, temp.z), 5 * Time.deltaTime);
                 // The limit of 15 is below the 20 target because the Lerp would otherwise approach
                 // 20 without ever reaching it.
                 if (player.transform.rotation.eulerAngles.x > 15)
@@ -63,10 +63,9 @@ public class wheelBarrowController : MonoBehaviour {
 
                         wheel.transform.Rotate(2f, 0f, 0f);
                         player.GetComponent<Rigidbody>().rotation = Quaternion.Lerp(player.transform.rotation, Quaternion.Euler(20f, xinput * 120f, xinput * 20f), 5 * Time.deltaTime);
-                        // Stores quaternion components rather than angles. They are later scaled
-                        // by 100 when tilting or lowering.
-                        temp.y = player.transform.rotation.y;
-                        temp.z = player.transform.rotation.z;
+                        // Stores the heading and roll in degrees for tilting or lowering later.
+                        temp.y = player.transform.rotation.eulerAngles.y;
+                        temp.z = player.transform.rotation.eulerAngles.z;
                     }
                     else
                     {
@@ -96,7 +95,7 @@ public class wheelBarrowController : MonoBehaviour {
         {
             // When released, the body eases back to level and becomes kinematic. The next press
             // tilts it again from the start.
-            player.GetComponent<Rigidbody>().rotation = Quaternion.Lerp(player.transform.rotation, Quaternion.Euler(0f, temp.y * 100f, temp.z * 100f), 5 * Time.deltaTime);
+            player.GetComponent<Rigidbody>().rotation = Quaternion.Lerp(player.transform.rotation, Quaternion.Euler(0f, temp.y, temp.z), 5 * Time.deltaTime);
             player.GetComponent<Rigidbody>().isKinematic = true;
             firstTime = true;
         }

@@ -79,6 +79,8 @@ public class DumpTruckTests : SceneTest
 		Assert.True(raised > 10 && BedFrom(0) < 1);
 		Assert.True(inTruck[0].activeSelf && !onGround[0].activeSelf);
 		Assert.False(next.activeSelf);
+		Assert.False(gc.playerRef.GetComponent<Rigidbody>().isKinematic);
+		Assert.True(gc.controls[7].activeSelf);
 	}
 
 	[Fact]

@@ -153,17 +153,23 @@ public class ExcavatorTests : VehicleTest
 		GameObject[] moved = part == "Claw"
 			? Array.ConvertAll(new[] { 1, 2, 3, 4, 5 }, i => GameObject.Find("Claw" + i))
 			: new[] { GameObject.Find(part) };
+		Renderer[] renderers = Array.ConvertAll(new[] { body, arm, arm.transform.GetChild(0).gameObject, foreArm }, p => p.GetComponent<Renderer>());
+		Material[] own = Array.ConvertAll(renderers, r => r.material);
 		Host.Frame();
 
 		excavator.startRotating(button);
 		Host.Run(0.5f);
 		Vector3 turn = new Vector3(x, y, z);
 		foreach (GameObject m in moved) AssertTurned(turn, m);
-		if (past == 0) return;
+		if (past != 0)
+		{
+			foreach (GameObject m in moved) m.transform.localEulerAngles = turn.normalized * past;
+			Host.Run(0.5f);
+			foreach (GameObject m in moved) AssertTurned(turn.normalized * past, m);
+		}
 
-		foreach (GameObject m in moved) m.transform.localEulerAngles = turn.normalized * past;
-		Host.Run(0.5f);
-		foreach (GameObject m in moved) AssertTurned(turn.normalized * past, m);
+		excavator.stopRotating();
+		Assert.Equal(own, Array.ConvertAll(renderers, r => r.material));
 	}
 
 	excavatorScrapYardController ScrapYard() => Add<excavatorScrapYardController>("ScrapYard", c =>

@@ -138,6 +138,7 @@ public class ForkliftTests : VehicleTest
 			return c.AddComponent<BoxCollider>();
 		};
 		Collider placed = crate("Crate"), other = crate("Crate"), untagged = crate("Untagged");
+		placed.gameObject.AddComponent<FixedJoint>();   // still joined to the forks
 		Host.Frame();
 
 		place.SendMessage("OnTriggerStay", placed);
@@ -151,6 +152,7 @@ public class ForkliftTests : VehicleTest
 		Assert.Equal(new Vector3(1, 2, 3), placed.transform.localPosition);
 		AssertTurned(new Vector3(0, 90, 0), placed.gameObject);
 		Assert.Null(placed.GetComponent<Rigidbody>());
+		Assert.Null(placed.GetComponent<FixedJoint>());
 		Assert.Null(untagged.transform.parent);
 		Assert.Null(other.transform.parent);
 		Assert.NotNull(other.GetComponent<Rigidbody>());

@@ -35,6 +35,7 @@ public class WheelBarrowTests : SceneTest
 		Assert.False(rb.isKinematic);
 		Assert.Equal(2, rb.velocity.magnitude, 3);
 		Assert.True(Vector3.Dot(rb.velocity, player.transform.forward) > 1.9f);
+		float heading = player.transform.eulerAngles.y;
 		barrow.movementStart(2);
 		Host.Frame();
 		Assert.True(Vector3.Dot(rb.velocity, player.transform.forward) < -1.9f);
@@ -45,6 +46,7 @@ public class WheelBarrowTests : SceneTest
 
 		Assert.True(rb.isKinematic);
 		Assert.InRange(player.transform.forward.y, -0.01f, 0.01f);
+		Assert.InRange(player.transform.eulerAngles.y, heading - 0.5f, heading + 0.5f);
 	}
 
 	wheelBarrowControllerRCC RaisableBarrow(out GameObject[] buttons)
@@ -162,6 +164,7 @@ public class WheelBarrowDumpTests : SceneTest
 	[Fact]
 	public void EmptyingRunsOnceUntilLeavingTheAreaReArmsIt()
 	{
+		w.useDifferentObjectives = false;
 		vf.vehicleInExpectedArea(new[] { 2, 1 });
 		vf.wheelBarrowStartOperation();
 		vf.wheelBarrowStartOperation();
@@ -174,6 +177,15 @@ public class WheelBarrowDumpTests : SceneTest
 		Host.Run(4.1f);
 
 		Assert.Equal(4, w.numberOfTimesEmptied);
+
+		// Every ground pile used: the next visit's tap drops nothing and leaves the barrow free.
+		vf.vehicleInExpectedArea(new[] { 2, 0 });
+		vf.vehicleInExpectedArea(new[] { 2, 1 });
+		vf.wheelBarrowStartOperation();
+		Host.Frame();
+		Assert.Equal(4, w.numberOfTimesEmptied);
+		Assert.False(Barrow.isKinematic);
+		Assert.True(gc.controls[7].activeSelf);
 	}
 
 	[Fact]

@@ -252,6 +252,12 @@ namespace UnityEngine
 		internal override void DestroyNow()
 		{
 			if (destroyed) return;
+			// As in the engine, a joint keeps the Rigidbody it needs on its object.
+			if (this is Rigidbody && GetComponent<Joint>() != null)
+			{
+				Debug.LogError("Can't remove Rigidbody because " + GetComponent<Joint>().GetType().Name + " depends on it");
+				return;
+			}
 			if (this is MonoBehaviour m && m.awoken)
 			{
 				Host.StopCoroutines(m);
