@@ -160,8 +160,8 @@ public class FinalDestination : MonoBehaviour
                     if (isAdsToBeUsed == true)
                     {
                         print("in ads showing area ------------------------");
-                        Singleton<Game_Analytics_Script>.Instance.IntAdsCalled(string.Empty);
-                        Singleton<AdsManager>.Instance.ShowInterstitialAd();
+                        Game_Analytics_Script.Instance.IntAdsCalled(string.Empty);
+                        AdsManager.Instance.ShowInterstitialAd();
                     }
 
                     if(useFadeInImage == true)

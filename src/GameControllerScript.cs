@@ -218,7 +218,7 @@ public class GameControllerScript : MonoBehaviour {
     public void pauseGame()
     {
 
-        Singleton<Game_Analytics_Script>.Instance.IntAdsCalled("Pause");
+        Game_Analytics_Script.Instance.IntAdsCalled("Pause");
 
         print("in pause game method");
 
@@ -339,7 +339,7 @@ public class GameControllerScript : MonoBehaviour {
                 RCC_Camera.changeCameraEventPublisher -= new RCC_Camera.changeCameraEventHandler(changeCameraText);
                 loadingScreen.SetActive(true);
 
-                Singleton<Game_Analytics_Script>.Instance.LevelLoading();
+                Game_Analytics_Script.Instance.LevelLoading();
 
                 loadingProgress = Application.LoadLevelAsync(0);
                 // Activation is held back so showProgress decides when the new scene appears;
@@ -367,7 +367,7 @@ public class GameControllerScript : MonoBehaviour {
 
                 loadingScreen.SetActive(true);
 
-                Singleton<Game_Analytics_Script>.Instance.LevelLoading();
+                Game_Analytics_Script.Instance.LevelLoading();
 
                 loadingProgress = Application.LoadLevelAsync(Application.loadedLevel);
                 loadingProgress.allowSceneActivation = false;
@@ -557,7 +557,7 @@ public class GameControllerScript : MonoBehaviour {
                 RCC_Camera.changeCameraEventPublisher -= new RCC_Camera.changeCameraEventHandler(changeCameraText);
                 loadingScreen.SetActive(true);
 
-                Singleton<Game_Analytics_Script>.Instance.LevelLoading();
+                Game_Analytics_Script.Instance.LevelLoading();
 
                 loadingProgress = Application.LoadLevelAsync(0);
                 loadingProgress.allowSceneActivation = false;
@@ -578,7 +578,7 @@ public class GameControllerScript : MonoBehaviour {
                 loadingScreen.SetActive(true);
 
 
-                Singleton<Game_Analytics_Script>.Instance.LevelLoading();
+                Game_Analytics_Script.Instance.LevelLoading();
 
                 loadingProgress = Application.LoadLevelAsync(Application.loadedLevel);
                 loadingProgress.allowSceneActivation = false;
@@ -597,7 +597,7 @@ public class GameControllerScript : MonoBehaviour {
                 loadingScreen.SetActive(true);
 
 
-                Singleton<Game_Analytics_Script>.Instance.LevelLoading();
+                Game_Analytics_Script.Instance.LevelLoading();
 
                 // Goes to the next build index, so levels have to sit in build order.
                 loadingProgress = Application.LoadLevelAsync(Application.loadedLevel + 1);
@@ -643,7 +643,7 @@ public class GameControllerScript : MonoBehaviour {
     public void LevelClear()
     {
 
-        Singleton<Game_Analytics_Script>.Instance.IntAdsCalled("LevelClear");
+        Game_Analytics_Script.Instance.IntAdsCalled("LevelClear");
 
         // A zero-delay Invoke runs starsCalculate on a later frame.
         Invoke("starsCalculate", 0f);
@@ -684,7 +684,7 @@ public class GameControllerScript : MonoBehaviour {
         // No interstitial when every task was skipped, or on scenes 1 and 2.
         if (taskSkipController.skipTaskCallsCount != taskinfo.Length && Application.loadedLevel != 1 && Application.loadedLevel != 2)
         {
-            Singleton<AdsManager>.Instance.ShowInterstitialAd();
+            AdsManager.Instance.ShowInterstitialAd();
         }
     }
 
@@ -728,7 +728,7 @@ public class GameControllerScript : MonoBehaviour {
                 RCC_Camera.changeCameraEventPublisher -= new RCC_Camera.changeCameraEventHandler(changeCameraText);
                 loadingScreen.SetActive(true);
 
-                Singleton<Game_Analytics_Script>.Instance.LevelLoading();
+                Game_Analytics_Script.Instance.LevelLoading();
 
                 loadingProgress = Application.LoadLevelAsync(0);
                 loadingProgress.allowSceneActivation = false;
@@ -750,7 +750,7 @@ public class GameControllerScript : MonoBehaviour {
                 loadingScreen.SetActive(true);
 
 
-                Singleton<Game_Analytics_Script>.Instance.LevelLoading();
+                Game_Analytics_Script.Instance.LevelLoading();
 
                 loadingProgress = Application.LoadLevelAsync(Application.loadedLevel);
                 loadingProgress.allowSceneActivation = false;
@@ -772,7 +772,7 @@ public class GameControllerScript : MonoBehaviour {
                 loadingScreen.SetActive(true);
 
 
-                Singleton<Game_Analytics_Script>.Instance.LevelLoading();
+                Game_Analytics_Script.Instance.LevelLoading();
 
                 loadingProgress = Application.LoadLevelAsync(21);
                 loadingProgress.allowSceneActivation = false;
@@ -790,7 +790,7 @@ public class GameControllerScript : MonoBehaviour {
     {
         currentState = GameState.isGameOver;
 
-        Singleton<Game_Analytics_Script>.Instance.IntAdsCalled("GameOver");
+        Game_Analytics_Script.Instance.IntAdsCalled("GameOver");
 
 
         PlayerPrefs.SetInt("Score", PlayerPrefs.GetInt("Score"));
@@ -836,7 +836,7 @@ public class GameControllerScript : MonoBehaviour {
         // Scenes 1 and 2 never show the interstitial.
         if (Application.loadedLevel != 1 && Application.loadedLevel != 2)
         {
-            Singleton<AdsManager>.Instance.ShowInterstitialAd();
+            AdsManager.Instance.ShowInterstitialAd();
         }
     }
 

@@ -46,8 +46,8 @@ public class cranePileOperation : MonoBehaviour {
         {
             if(isAdsToBeUsed)
             {
-                Singleton<Game_Analytics_Script>.Instance.IntAdsCalled("Crane pile operation");
-                Singleton<AdsManager>.Instance.ShowInterstitialAd();
+                Game_Analytics_Script.Instance.IntAdsCalled("Crane pile operation");
+                AdsManager.Instance.ShowInterstitialAd();
             }
 
             if (isToActivate)

@@ -71,8 +71,8 @@ public class parkingDestination : MonoBehaviour {
 			if (timer > specifiedTime && callOnce) {
 				callOnce = false;
                 if (isAdsToBeUsed) {
-                    Singleton<Game_Analytics_Script>.Instance.IntAdsCalled("Parking destination");
-                    Singleton<AdsManager>.Instance.ShowInterstitialAd();
+                    Game_Analytics_Script.Instance.IntAdsCalled("Parking destination");
+                    AdsManager.Instance.ShowInterstitialAd();
                 }
                 if (useFadeInImage)
                     fadeInImage.SetActive(true);

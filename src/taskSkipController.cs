@@ -147,10 +147,10 @@ public class taskSkipController : MonoBehaviour {
         else
         {
             gameManager.infoPanelFunction();
-            Singleton<Game_Analytics_Script>.Instance.RewardedAdsCalled("Skip task reward");
+            Game_Analytics_Script.Instance.RewardedAdsCalled("Skip task reward");
             // This instance is passed to the ads manager, which is expected to call skipTask after
             // a completed rewarded ad.
-            Singleton<AdsManager>.Instance.ShowRewardedAd(this);
+            AdsManager.Instance.ShowRewardedAd(this);
         }
     }
 

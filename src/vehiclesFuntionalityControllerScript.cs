@@ -291,8 +291,8 @@ public class vehiclesFuntionalityControllerScript : MonoBehaviour
                     if (isAdsToBeUsed)
                     {
                         // The advert can only show on this final branch.
-                        Singleton<Game_Analytics_Script>.Instance.IntAdsCalled("vehicle functionality instAd");
-                        Singleton<AdsManager>.Instance.ShowInterstitialAd();
+                        Game_Analytics_Script.Instance.IntAdsCalled("vehicle functionality instAd");
+                        AdsManager.Instance.ShowInterstitialAd();
                     }
                 }
 
