@@ -31,7 +31,7 @@ public class checkPoints : MonoBehaviour {
 			// checkpoint is reached.
 			if(collisionCount == totalCheckPoints && isObjectsToActivate)
     		{
-    			for (int i=0,death=toActivateObjects.Length;i < death; i++)
+    			for (int i=0,count=toActivateObjects.Length;i < count; i++)
     			{
     				toActivateObjects[i].SetActive(true);
     			}

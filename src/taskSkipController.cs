@@ -282,7 +282,7 @@ public class taskSkipController : MonoBehaviour {
         {
             // Delayed by 1 second so the wheelbarrow operation starts after the scene changes
             // above have taken effect.
-            Invoke("bullshit", 1);
+            Invoke("startWheelBarrowOperation", 1);
         }
 
         // The HUD is hidden during the skip. deactivatePanel brings it back at the same moment the
@@ -295,7 +295,7 @@ public class taskSkipController : MonoBehaviour {
         Invoke("deactivatePanel", 3);
     }
 
-    void bullshit()
+    void startWheelBarrowOperation()
     {
         vehicleFuntionalityManager.wheelBarrowStartOperation();
     }
