@@ -238,7 +238,7 @@ public class FinalDestination : MonoBehaviour
             t = 0f;
         }
         // timer 0.3 gives 0 and timer 1.5 gives -1.
-        time = Mathf.FloorToInt((1 - timer));
+        time = Mathf.FloorToInt(1 - timer);
     }
 
     public void parkingBarFill()

@@ -83,7 +83,7 @@ public class FinalDestinationhilliBus : MonoBehaviour
             }
         }
         // timer 0.3 gives 0 and timer 1.5 gives -1.
-        time = Mathf.FloorToInt((1 - timer));
+        time = Mathf.FloorToInt(1 - timer);
     }
 
     void OnTriggerEnter(Collider other)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class skipTaskActivator : MonoBehaviour
 {
-    public UnityEngine.GameObject panelToActivate;
+    public GameObject panelToActivate;
 
     public float timeToActivate = 300f;
 

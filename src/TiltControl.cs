@@ -16,7 +16,6 @@ public class TiltControl : MonoBehaviour
 	{
 		// Sideways device tilt goes straight into the controller's xinput each frame with no
 		// scaling or dead zone.
-		var tilt = Input.acceleration.x;
-		wheelController.xinput = tilt;
+		wheelController.xinput = Input.acceleration.x;
 	}
 }

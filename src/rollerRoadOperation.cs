@@ -87,7 +87,7 @@ public class rollerRoadOperation : MonoBehaviour {
 		// Offset goes from 0 down to -0.45 by 0.01 a frame, about 45 frames, then the collider
 		// turns off so the patch stays done.
 		while (GetComponent <MeshRenderer> ().material.GetTextureOffset ("_Alpha").x > -0.45f) {
-			GetComponent <MeshRenderer> ().material.SetTextureOffset ("_Alpha", new Vector2 (-(-GetComponent <MeshRenderer> ().material.GetTextureOffset ("_Alpha").x + 0.01f),0));
+			GetComponent <MeshRenderer> ().material.SetTextureOffset ("_Alpha", new Vector2 (GetComponent <MeshRenderer> ().material.GetTextureOffset ("_Alpha").x - 0.01f,0));
 			yield return null;
 		}
 		GetComponent <MeshRenderer> ().material = tempMaterial;

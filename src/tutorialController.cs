@@ -256,7 +256,7 @@ public class tutorialController : MonoBehaviour {
         // shown again here.
         for (int i = 0, totalControllerWithoutRCC = controllerListPanel.transform.childCount - 2; i < totalControllerWithoutRCC; i++)
         {
-            controllerPanel[i].transform.GetChild((controllerPanel[i].transform.childCount - 1)).gameObject.SetActive(true);
+            controllerPanel[i].transform.GetChild(controllerPanel[i].transform.childCount - 1).gameObject.SetActive(true);
         }
 
     }
@@ -417,7 +417,7 @@ public class tutorialController : MonoBehaviour {
     public void deactivateTutorialSummary(int val)
     {
         // The last child of each controller panel is the summary panel.
-        controllerPanel[val].transform.GetChild((controllerPanel[val].transform.childCount - 1)).gameObject.SetActive(false);
+        controllerPanel[val].transform.GetChild(controllerPanel[val].transform.childCount - 1).gameObject.SetActive(false);
     }
 
     //the camera instructions needs to activate certain duration

@@ -41,7 +41,7 @@ public class vehiclesFuntionalityControllerScript : MonoBehaviour
         public bool useDifferentObjectives = true;
     }
 
-    [HeaderAttribute(" - WheelBarrow Functionality Objects - ")]
+    [Header(" - WheelBarrow Functionality Objects - ")]
     public wheelBarrowFunctionality wheelBarrowFunctionalityObjects;
 
     [System.Serializable]
@@ -56,7 +56,7 @@ public class vehiclesFuntionalityControllerScript : MonoBehaviour
         public bool makeCrushPileOnGroundParentNull;
         public bool updateInfoPanel;
     }
-    [HeaderAttribute(" - Dumper Truck Functionality Objects - ")]
+    [Header(" - Dumper Truck Functionality Objects - ")]
     public dumperTruckFuntionality dumperTruckFuntionalityObjects;
 
     [System.Serializable]
@@ -77,15 +77,15 @@ public class vehiclesFuntionalityControllerScript : MonoBehaviour
         public static bool bucketIsFull = false;
     }    
     
-    [HeaderAttribute(" -- Excavator Functionality Objects --- ")]
+    [Header(" -- Excavator Functionality Objects --- ")]
     public excavatorFunctionality excavatorFunctionalityObjects;
 
-    [HeaderAttribute("  --- level Specific Objects --- ")]
+    [Header("  --- level Specific Objects --- ")]
     public GameObject[] toActivateObjective;
     public GameObject[] toDeactivateObjective;
     private int objectiveNumber;
 
-    [HeaderAttribute(" --- Is Ads To Be Used --- ")]
+    [Header(" --- Is Ads To Be Used --- ")]
     public bool isAdsToBeUsed;
     private bool eventSubcribed = false;
     void Start () 
