@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// Holds only a flag for extending a kinematic rigidbody; nothing shown here reads it.
+/// Holds only a flag for extending a kinematic rigidbody; no script reads it.
 /// </summary>
 public class UltimateRopeLink : MonoBehaviour
 {

@@ -10,7 +10,7 @@ public class excavatorLimitingRotation : MonoBehaviour {
 	private void OnCollisionStay(Collision other)
 	{
 
-		// The tag must match its spelling in the project as it stands.
+		// The tag must match its spelling in the project, "excavatro".
 		if (other.gameObject.CompareTag ("excavatroLimitingRotation")) {
 
 			excavatorController.SendMessage ("collisionTookPlace", 1);

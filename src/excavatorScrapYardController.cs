@@ -5,8 +5,9 @@ using DG.Tweening;
 
 
 /// <summary>
-/// Same button scheme with a grab: 1/2 turn the body about local z, 3/4 the arm, 5/6 the claws, 7/8
-/// the forearm. Other values move nothing but are still reported in stopRotating.
+/// The excavatorControllerWithoutPhysics button scheme with a grab: 1/2 turn the body about local
+/// z, 3/4 the arm, 5/6 the claws, 7/8 the forearm. Other values move nothing but are still
+/// reported in stopRotating.
 /// </summary>
 public class excavatorScrapYardController : MonoBehaviour {
 

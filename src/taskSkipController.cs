@@ -18,7 +18,7 @@ public class taskSkipController : MonoBehaviour {
     public bool willMiniMapBeChanged;
 
     /// <summary>
-    /// Each entry is skipped when null; this array is read only in the minimap loops of skipTask.
+    /// Only its length is read, by the minimap loops of skipTask, whose bodies are empty.
     /// </summary>
     public GameObject[] miniMapToBeActivated;
 
