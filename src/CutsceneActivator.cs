@@ -15,7 +15,7 @@ public class cutsceneActivator : MonoBehaviour
 
     public GameObject backgroundImage;
 
-    public UnityEngine.UI.Image showProgressImage;
+    public Image showProgressImage;
 
     [Header("Time To Stay")]
 

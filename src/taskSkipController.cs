@@ -224,7 +224,7 @@ public class taskSkipController : MonoBehaviour {
         {
             //deActivate the game objects from this array
 
-            for (int i = 0, totalNoOfObjectsToBeActivated = objectsToBeDeactivated.Length; i < totalNoOfObjectsToBeActivated; i++)
+            for (int i = 0, totalNoOfObjectsToBeDeactivated = objectsToBeDeactivated.Length; i < totalNoOfObjectsToBeDeactivated; i++)
             {
                 if (objectsToBeDeactivated[i] != null)
                 {
